@@ -1,0 +1,58 @@
+using System.Collections;
+using UnityEngine;
+using GoogleMobileAds.Api;
+
+public class ADServiceBanner : ADServiceFormat
+{
+    const float LOAD_TIME_OUT = 30f;
+    const float RETRY_WAIT_TIME = 5f;
+
+    Broadcaster.MIC onLoadBanner = new Broadcaster.MIC();
+
+    public Broadcaster OnLoadBanner { get { return this.onLoadBanner.Broadcaster; } }
+
+    /// <summary>
+    /// Keeps retrying until the banner is loaded: each attempt fails after 30 unscaled seconds with
+    /// no result, then waits 5 seconds and requests again.
+    /// </summary>
+    public IEnumerator Initialize()
+    {
+        this.MakeBanner();
+        this.RequestBanner();
+
+        float elapsedTime = 0;
+
+        while (this.result != LoadResult.LOADED)
+        {
+            while (this.result == LoadResult.UNKNOWN)
+            {
+                yield return null;
+                elapsedTime += Time.unscaledDeltaTime;
+
+                if (elapsedTime > LOAD_TIME_OUT)
+                {
+                    elapsedTime = 0;
+                    // Only this timeout sets FAIL here; without it a request that never answers
+                    // would keep the loop waiting forever.
+                    this.result = LoadResult.FAIL;
+                }
+            }
+
+            if (this.result == LoadResult.FAIL)
+            {
+                yield return new WaitForSecondsRealtime(RETRY_WAIT_TIME);
+                // Nothing here resets result to UNKNOWN, so after a failure the loop waits 5
+                // seconds between requests.
+                this.RequestBanner();
+            }
+        }
+    }
+
+    void MakeBanner()
+    {
+    }
+
+    void RequestBanner()
+    {
+    }
+}
