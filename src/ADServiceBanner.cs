@@ -48,11 +48,21 @@ public class ADServiceBanner : ADServiceFormat
         }
     }
 
+    BannerView banner;
+
     void MakeBanner()
     {
+        this.banner = new BannerView(this.ADs.BannerID, AdSize.Banner, AdPosition.Bottom);
+        // A failed load is not heard: the timeout above stands for it.
+        this.banner.OnAdLoaded += (sender, args) =>
+        {
+            this.result = LoadResult.LOADED;
+            this.onLoadBanner.Say();
+        };
     }
 
     void RequestBanner()
     {
+        this.banner.LoadAd(new AdRequest.Builder().Build());
     }
 }

@@ -1,7 +1,3 @@
-using PlayFab;
-using PlayFab.ClientModels;
-using Quest.PlayMode;
-using Quest.Tutorial;
 using UniRx;
 using UnityEngine;
 

@@ -84,7 +84,7 @@ public class ProjectilePerform_DotDamageByMechaKaijuBreath : ProjectilePerform
             PlayHitFX(a_kTargetWreck, a_vecHitPosition);
 
             // 건물이 파괴가 가능하므로 대미지 적용 => 실시간 대미지 효과(건물 파괴)
-            a_fDamageAmount = GameHost.sendDamageToTargetWreck(a_kTargetWreck, a_vecHitPosition,
+            a_fDamageAmount = GameHost.SendDamageToWreck(a_kTargetWreck, a_vecHitPosition,
                                                                a_fProjectileAffectAmount, a_fCriticalRatio, false);
 
 

@@ -93,7 +93,7 @@ public class ProjectilePerform_DotDamageByThunderRadiation : ProjectilePerform
             PlayHitFX( a_kTargetWreck, a_vecHitPosition );
 
             a_fDamageAmount =
-                GameHost.sendDamageToTargetWreck( a_kTargetWreck, a_vecHitPosition,
+                GameHost.SendDamageToWreck( a_kTargetWreck, a_vecHitPosition,
                     a_fAffectAmount, a_fCriticalRatio, false );
 
             GameHost.RequestReward( a_kProjectileRewardChance, kProjectileOwnerBeast, a_kTargetWreck,

@@ -30,7 +30,7 @@ public class ProjectilePool : PositionObjectPool<ProjectilePlayer>
         // before Initialize reads ProjectilePrefab.
         if (resTemplate as ProjectileRes_Beast != null)
         {
-            ((ProjectileRes_Beast) resTemplate).SetProjectilePrefabByBeastID(beastID);
+            ((ProjectileRes_Beast) resTemplate).ChangeProjectilePrefabByBeastId(beastID);
             ((ProjectileRes_Beast) resTemplate).SetSoundFileNameByBeastID(beastID);
         }
 

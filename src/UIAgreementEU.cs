@@ -6,6 +6,7 @@ using UniRx.Triggers;
 /// <summary>
 /// Consent window with two modes, chosen by where it sits in the hierarchy.
 /// </summary>
+[RequireComponent(typeof(Canvas))]
 public class UIAgreementEU : MonoBehaviour
     {
         public Button Agree;

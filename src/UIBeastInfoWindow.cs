@@ -10,6 +10,15 @@ public class UIBeastInfoWindow : MonoBehaviour
     public Button Close;
 
     public UIBeastInfoStatGroup[] Stats;
+    public UIBeastInfoStatAttack Attack;
+    public UIBeastInfoStatCriChance CriChance;
+    public UIBeastInfoStatCriRatio CriRatio;
+    public UIBeastInfoStatDef Def;
+    public UIBeastInfoStatLootChance LootChance;
+    public UIBeastInfoStatLootRatio LootRatio;
+    public UIBeastInfoStatMoveSpeed MoveSpeed;
+    public UIBeastInfoStatRecovery Recovery;
+    public UIBeastInfoStatStamina Stamina;
 
     private bool isInitialized = false;
 
@@ -17,6 +26,8 @@ public class UIBeastInfoWindow : MonoBehaviour
 
     public void Initialize(Vector2 slotPos)
     {
+        Stats = new UIBeastInfoStatGroup[] { Attack, CriChance, CriRatio, Def, LootChance, LootRatio, MoveSpeed, Recovery, Stamina };
+
         // Closing by button or background pops the back-key handler pushed in ShowWindow; the back
         // key path itself only closes the window.
         Close.onClick.AddListener(
@@ -72,7 +83,7 @@ public class UIBeastInfoWindow : MonoBehaviour
         App.Instance.Sound.Fx.Play(eSFXType.UI, "Lobby_WindowOpen", loop: false);
 		// Stats are fetched and animated only after the fade-in completes, using unscaled time so
 		// a paused game still opens the window.
-		App.Instance.UI.FadeInWindow(this.gameObject, fadeSpeed: 16f, useUnscaledTime: true)
+		App.Instance.UI.FadeInWindow(this.gameObject, fadeSpeed: 16f, isUnscaleTime: true)
             .Subscribe(
 				_ => 
 				{

@@ -1,8 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
+using UnityEngine.EventSystems;
 
-public class UIBeastLaneSlotHoldCheck : MonoBehaviour {
+public class UIBeastLaneSlotHoldCheck : MonoBehaviour, IPointerEnterHandler, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler, IBeginDragHandler {
     public Slider HoldGauge;
     public UIBeastLaneSlot Lane;
 
@@ -145,4 +146,11 @@ public class UIBeastLaneSlotHoldCheck : MonoBehaviour {
     public virtual IEnumerator OnHoldButton() {
         yield return null;
     }    
+
+    // The slot's pointer events, handed on as its event trigger did.
+    void IPointerEnterHandler.OnPointerEnter(PointerEventData data) { OnPointerEnter(); }
+    void IPointerDownHandler.OnPointerDown(PointerEventData data) { OnPointerDown(); }
+    void IPointerUpHandler.OnPointerUp(PointerEventData data) { OnPointerUp(); }
+    void IPointerExitHandler.OnPointerExit(PointerEventData data) { OnPointerExit(); }
+    void IBeginDragHandler.OnBeginDrag(PointerEventData data) { OnPointerBeginDrag(); }
 }

@@ -134,6 +134,12 @@ public class UILevelCreateItem : UILevelItem
                 break;
             case eLobbyStatus.UnionUpgradeChance:
                 break;
+            case eLobbyStatus.CreatorUpgrade:
+                if (UserProperty.LobbyFuncLevel[ItemType].Value == 1)
+                {
+                    GameHost.Bind.Lobby.CreatorSelector.Tutorial.ShowTutorial();
+                }
+                break;
         }
     }
 }

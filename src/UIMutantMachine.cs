@@ -120,7 +120,7 @@ public class UIMutantMachine : UIEventTrigger
         bool isLocked = target.SelfData.IsLock;
         if (changing)
         {
-            CancelChangeBeast(target, isLocked);
+            target.DropOnLobby();
             App.Instance.UI.ShowSplash(App.Instance.Lang.Word(50799998));
             return;
         }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds one double amount of a wallet source.
+/// </summary>
+public class DoubleEnc
+{
+    public double Value;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// The shared effect assets.
+/// </summary>
+public class FXElements : MonoBehaviour
+{
+    // A burst prop picks one of these; a scene without art leaves a single blank one.
+    public Sprite[] ProbDebris = new Sprite[1];
+    public FXDestroySelf OverClockFX;
+    public ParticleSystem ProjectileTrail;
+    public ParticleSystem ProjectileHit;
+    public ParticleSystem ProjectileExplosion;
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Allanex.Service
+{
+    /// <summary>
+    /// The platform's game service; sign-in stands in as a printed line and never succeeds here.
+    /// </summary>
+    public class GameService
+    {
+        public bool IsSignedIn { get; private set; }
+
+        public void Initialize()
+        {
+            this.IsSignedIn = false;
+            Debug.Log("game service: not signed in");
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Sits on a level-up button: pressing it starts OnHoldButton, which runs while IsButtonHold
+/// stays true; releasing or leaving the button ends the hold.
+/// </summary>
+public class UILevelUPButtonEventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
+{
+    public Button LevelUPButton;
+
+    public bool IsButtonHold { get; set; }
+
+    public void OnPointerDown(PointerEventData data)
+    {
+        IsButtonHold = true;
+        StopAllCoroutines();
+        StartCoroutine(OnHoldButton());
+    }
+
+    public void OnPointerUp(PointerEventData data)
+    {
+        IsButtonHold = false;
+    }
+
+    public void OnPointerExit(PointerEventData data)
+    {
+        IsButtonHold = false;
+    }
+
+    public virtual IEnumerator OnHoldButton()
+    {
+        yield return null;
+    }
+}

@@ -1,0 +1,4 @@
+public enum eAnalyticsEventType
+{
+    Title_Page,
+}

@@ -1,0 +1,5 @@
+public enum eBattleStageState
+{
+    JumpForward,
+    JumpBackward,
+}

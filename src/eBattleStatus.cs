@@ -1,0 +1,10 @@
+/// <summary>
+/// A battle-wide value of the battle status table.
+/// </summary>
+public enum eBattleStatus
+{
+    WreckDropGoldRatio,
+    WreckDropGoldChance,
+    WreckDropCandyChance,
+    WreckDropMeatChance,
+}

@@ -1,0 +1,5 @@
+public enum eLane
+{
+    Ground,
+    Bottom,
+}

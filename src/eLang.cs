@@ -1,0 +1,5 @@
+public enum eLang
+{
+    English,
+    Korean,
+}

@@ -1,0 +1,21 @@
+/// <summary>
+/// One per ProjectileRes of GameHost.ProjectileResFactory.
+/// </summary>
+public enum eProjectileType
+{
+    Beast_Long_Normal,
+    Beast_Fly_Normal,
+    HomingMissile,
+    HomingGroundMissile,
+    ThrowRock,
+    ThrowSkill,
+    EnergyWave,
+    Slash,
+    Buckshot,
+    MechaKaijuBreath,
+    ThunderRadiation,
+    DropFire,
+    Cannon,
+    BossHomingMissile,
+    BossShot,
+}

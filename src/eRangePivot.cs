@@ -1,0 +1,6 @@
+public enum eRangePivot
+{
+    Left,
+    Center,
+    Right,
+}

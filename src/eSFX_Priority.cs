@@ -1,0 +1,4 @@
+public enum eSFX_Priority
+{
+    Normal,
+}

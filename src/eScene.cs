@@ -1,0 +1,5 @@
+public enum eScene
+{
+    Title,
+    World,
+}

@@ -1,0 +1,5 @@
+public enum eTroopRole
+{
+    Ground,
+    Fly,
+}

@@ -1,0 +1,103 @@
+// Stand-in for the Unity engine's Application, Debug and Screen: lines on standard output and settings from the environment.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
+        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
+        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public static class Application
+    {
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool isEditor => false;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                var dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (string.IsNullOrEmpty(dir))
+                {
+                    var local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                    dir = Path.Combine(string.IsNullOrEmpty(local) ? Path.GetTempPath() : local, "GameData");
+                }
+                Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                var lang = Environment.GetEnvironmentVariable("GAME_LANGUAGE");
+                return Enum.TryParse(lang, true, out SystemLanguage l) ? l : SystemLanguage.English;
+            }
+        }
+
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                var off = Environment.GetEnvironmentVariable("GAME_OFFLINE");
+                return off == "1" || string.Equals(off, "true", StringComparison.OrdinalIgnoreCase) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+        }
+
+        public static void Quit()
+        {
+            Console.WriteLine("quit");
+            Engine.SendAll("OnApplicationQuit", null, false);
+            Engine.Quitted = true;
+        }
+
+        public static void OpenURL(string url) => Console.WriteLine("open url: " + url);
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void Log(object message, Object context) => Log(message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
+        public static void LogWarning(object message, Object context) => LogWarning(message);
+        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
+        public static void LogError(object message) => Console.WriteLine("error: " + message);
+        public static void LogError(object message, Object context) => LogError(message);
+        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
+
+        public static void LogException(Exception exception)
+        {
+            Engine.LastException = exception;
+            Console.WriteLine("error: " + exception);
+        }
+    }
+
+
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+        public static Rect safeArea => new Rect(0, 0, width, height);
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+    }
+}

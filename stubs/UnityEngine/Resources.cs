@@ -1,0 +1,165 @@
+// Stand-in for the Unity engine's Resources and asset types: files under Resources load as TextAsset, anything else as a blank placeholder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+
+        public TextAsset() : this("")
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            data = Encoding.UTF8.GetBytes(text ?? "");
+        }
+
+        internal TextAsset(byte[] data)
+        {
+            this.data = data;
+        }
+
+        public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
+        public byte[] bytes => (byte[])data.Clone();
+        public override string ToString() => text;
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect { get; internal set; } = new Rect(0, 0, 64, 64);
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Material : Object
+    {
+        [NonSerialized]
+        Dictionary<string, object> properties = new Dictionary<string, object>();
+
+        public Shader shader { get; set; }
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            name = shader != null ? shader.name : "";
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            properties = new Dictionary<string, object>(source.properties);
+        }
+
+        internal Material()
+        {
+        }
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public bool HasProperty(string name) => properties.ContainsKey(name);
+        public void SetFloat(string name, float value) => properties[name] = value;
+        public float GetFloat(string name) => properties.TryGetValue(name, out var v) && v is float f ? f : 0;
+        public void SetInt(string name, int value) => properties[name] = (float)value;
+        public int GetInt(string name) => (int)GetFloat(name);
+        public void SetColor(string name, Color value) => properties[name] = value;
+        public Color GetColor(string name) => properties.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
+        internal override Object CloneAsset() => new Material(this);
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone => true;
+        public float progress => 1;
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+
+        static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        internal static void ClearCache() => cache.Clear();
+
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+        public static Object Load(string path) => Load(path, typeof(Object));
+
+        public static Object Load(string path, Type type)
+        {
+            if (cache.TryGetValue((path, type), out var cached) && !Object.IsNull(cached))
+                return cached;
+            var name = path.Substring(path.LastIndexOf('/') + 1);
+            var file = FindFile(path);
+            Object result;
+            if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
+                result = new TextAsset(File.ReadAllBytes(file)) { name = name };
+            else if (type == typeof(TextAsset))
+                result = null;
+            else
+                result = Placeholders.Build(type, name);
+            cache[(path, type)] = result;
+            return result;
+        }
+
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load<T>(path) };
+        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type) };
+
+        public static void UnloadAsset(Object asset)
+        {
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+
+        static string FindFile(string path)
+        {
+            var full = Path.Combine(Root, path.Replace('/', Path.DirectorySeparatorChar));
+            var dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir))
+                return null;
+            var name = Path.GetFileName(full);
+            string loose = null;
+            foreach (var file in Directory.GetFiles(dir))
+            {
+                var stem = Path.GetFileNameWithoutExtension(file);
+                if (stem == name || Path.GetFileName(file) == name)
+                    return file;
+                if (loose == null && string.Equals(stem, name, StringComparison.OrdinalIgnoreCase))
+                    loose = file;
+            }
+            return loose;
+        }
+    }
+
+    public static partial class Engine
+    {
+        // Builds a scene by name as Unity would load it: a blank placeholder of T, placed in the scene as a root object named name and woken.
+        public static T LoadSceneObject<T>(string name) where T : Object
+        {
+            var obj = Placeholders.Build(typeof(T), name);
+            var go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go != null)
+                MakeScene(go, null, false);
+            return (T)obj;
+        }
+
+        // Unloads a scene built by LoadSceneObject: its objects are destroyed at once.
+        public static void UnloadSceneObject(GameObject root) => DestroyNow(root);
+    }
+}

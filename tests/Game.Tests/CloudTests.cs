@@ -1,0 +1,141 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CloudTests : System.IDisposable
+{
+    public void Dispose() { Assert.Null(Engine.LastException); }
+    static void press(Button button)
+    {
+        Engine.Advance(0.1f);
+        Engine.Click(button.gameObject, Vector2.zero);
+        Engine.Advance(0.1f);
+    }
+
+    static void confirm(App app, int times)
+    {
+        for (int i = 0; i < times; i++)
+            press(app.UI.PopupWindow.RButton);
+    }
+
+    static void offline(bool off)
+    {
+        Environment.SetEnvironmentVariable("GAME_OFFLINE", off ? "1" : null);
+    }
+
+    [Fact]
+    public void ABackupRestoresTheBackedUpStateThatARestartKeeps()
+    {
+        App app = TestGame.StartWorld();
+        UIOptionCloudPopup options = new UIOptionCloudPopup();
+        UserProperty.Gold.Value = 1234;
+        UserProperty.Candy.Value = 56;
+        UserProperty.MaxClearStage.Value = 7;
+        int beasts = UserProperty.Beasts.Count;
+
+        options.ShowPopupFirstCloudUpload();
+        confirm(app, 2);
+        Assert.True(app.IsPaused);
+        Engine.Advance(1.5f);
+        Assert.Equal(app.Lang.Word(82000921), app.UI.PopupWindow.Title.text);
+        confirm(app, 1);
+        Assert.False(app.IsPaused);
+        Assert.False(app.UI.Blocker.IsActive);
+
+        UserProperty.Gold.Value = 1;
+        UserProperty.Candy.Value = 2;
+        UserProperty.MaxClearStage.Value = 3;
+        UserProperty.AddBeast(1000010);
+        UserProperty.SaveData(true);
+
+        options.ShowPopupFirstCloudDownload();
+        confirm(app, 3);
+        Assert.True(app.IsPaused);
+        Engine.Advance(3f);
+
+        Assert.Equal(1234, UserProperty.Gold.Value);
+        Assert.Equal(56, UserProperty.Candy.Value);
+        Assert.Equal(7, UserProperty.MaxClearStage.Value);
+        Assert.Equal(beasts, UserProperty.Beasts.Count);
+        Assert.False(app.IsPaused);
+        Assert.False(app.UI.Blocker.IsActive);
+
+        TestGame.Start(freshSave: false);
+        Assert.Equal(1234, UserProperty.Gold.Value);
+    }
+
+    [Fact]
+    public void ARestoreWithoutBackupSaysEmptyAndSavingGoesOn()
+    {
+        App app = TestGame.StartWorld();
+
+        new UIOptionCloudPopup().ShowPopupFirstCloudDownload();
+        confirm(app, 3);
+        Engine.Advance(3f);
+        Assert.Equal(app.Lang.Word(82000981), app.UI.PopupWindow.Content.text);
+        confirm(app, 1);
+        Assert.False(app.IsPaused);
+        Assert.False(app.UI.Blocker.IsActive);
+
+        UserProperty.Gold.Value = 77;
+        UserProperty.SaveData(true);
+        TestGame.Start(freshSave: false);
+        Assert.Equal(77, UserProperty.Gold.Value);
+    }
+
+    [Fact]
+    public void ABackupFailsOfflineOrWhenTheSyncFails()
+    {
+        App app = TestGame.StartWorld();
+        UIOptionCloudPopup options = new UIOptionCloudPopup();
+        try
+        {
+            offline(true);
+            options.ShowPopupFirstCloudUpload();
+            confirm(app, 2);
+            Engine.Advance(3f);
+            Assert.Contains("NO_INITIALIZED", app.UI.PopupWindow.Content.text);
+            confirm(app, 1);
+            Assert.False(app.IsPaused);
+            Assert.False(app.UI.Blocker.IsActive);
+
+            // The network drops after the store is reached, before the upload.
+            offline(false);
+            options.ShowPopupFirstCloudUpload();
+            confirm(app, 2);
+            offline(true);
+            Engine.Advance(1.5f);
+            Assert.Equal(app.Lang.Word(82000932), app.UI.PopupWindow.Content.text);
+            Assert.False(app.UI.Blocker.IsActive);
+            confirm(app, 1);
+            Assert.False(app.IsPaused);
+            Assert.False(System.IO.File.Exists(VoxelBusters.NativePlugins.CloudServices.ServerPath));
+        }
+        finally
+        {
+            offline(false);
+        }
+    }
+
+    [Fact]
+    public void CloseOrEscapeOnAConfirmationOnlyDismissesTheBlocker()
+    {
+        App app = TestGame.StartWorld();
+        UIOptionCloudPopup options = new UIOptionCloudPopup();
+        press(app.AgreementEU.Agree);
+
+        options.ShowPopupFirstCloudUpload();
+        press(app.UI.PopupWindow.LButton);
+        Assert.False(app.UI.Blocker.IsActive);
+        Assert.False(app.UI.PopupWindow.gameObject.activeSelf);
+
+        options.ShowPopupFirstCloudDownload();
+        confirm(app, 1);
+        Input.PressKey(KeyCode.Escape);
+        Engine.Advance(3f);
+        Assert.False(app.UI.Blocker.IsActive);
+        Assert.False(app.UI.PopupWindow.gameObject.activeSelf);
+        Assert.False(app.IsPaused);
+    }
+}
