@@ -42,6 +42,7 @@ public class ProjectileMove_StepMove : ProjectileMove
             else
             {
                 // A miss ends the steps, and hasNoStepMoveChance then finishes the act.
+                didAttack = false;
                 break;
             }
         }

@@ -7,6 +7,7 @@ public class ProjectilePlayerElements : MonoBehaviour
 {
     public ProjectilePlayer ProjectilePlayer_Beast_Long_Normal;
     public ProjectilePlayer ProjectilePlayer_Beast_Fly_Normal;
+    public ProjectilePlayer ProjectilePlayer_Bullet;
     public ProjectilePlayer ProjectilePlayer_HomingMissile;
     public ProjectilePlayer ProjectilePlayer_HomingGroundMissile;
     public ProjectilePlayer ProjectilePlayer_ThrowRock;

@@ -19,10 +19,13 @@ public class ProjectileResFactory
         GameObject hit = fx.ProjectileHit.gameObject;
         GameObject explosion = fx.ProjectileExplosion.gameObject;
 
-        add<ProjectileMove_StraightLine, ProjectileJudge_TargetPosition, ProjectilePerform_OneShotDamage>(
+        // The beasts' normal shots carry no end effect: their hits show the wreck-damaged pools.
+        add<ProjectileMove_StraightLine, ProjectileJudge_TargetPosition, ProjectilePerform_OneShotDamageAndWaitFXWithHitPool>(
             eProjectileType.Beast_Long_Normal, new ProjectileRes_Beast_Long());
         add<ProjectileMove_StraightLineAndRotation, ProjectileJudge_TargetWreckWithFlyTroop, ProjectilePerform_OneShotDamageAndWaitFXWithHitPool>(
             eProjectileType.Beast_Fly_Normal, new ProjectileRes_Beast_Fly());
+        add<ProjectileMove_StraightLine, ProjectileJudge_TargetPosition, ProjectilePerform_OneShotDamage>(
+            eProjectileType.Bullet, new TypeRes(pre.ProjectilePlayer_Bullet, null, hit, "Battle_shot_hit01"));
         add<ProjectileMove_Homing, ProjectileJudge_TargetPositionY, ProjectilePerform_DelayOneShotDamageInRange>(
             eProjectileType.HomingMissile, new TypeRes(pre.ProjectilePlayer_HomingMissile, trail, explosion, "Battle_missile_exp01", "Battle_missile_exp02"));
         add<ProjectileMove_HomingAndGroundHit, ProjectileJudge_WreckOrGround, ProjectilePerform_OneShotDamageInRange>(

@@ -24,6 +24,8 @@ public class WorldPage : App.Page
     {
         GameHost.Bind = this.mainAsset.Bind;
         this.App.CurrentScene = eScene.World;
+        // The title leaves sound effects muted after its start sound; the world plays them.
+        this.App.Sound.Fx.Mute = false;
 
         // lobby parts
         SubScene_Lobby lobby = GameHost.Bind.Lobby;

@@ -5,6 +5,7 @@ public enum eProjectileType
 {
     Beast_Long_Normal,
     Beast_Fly_Normal,
+    Bullet,
     HomingMissile,
     HomingGroundMissile,
     ThrowRock,

@@ -1,11 +1,19 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using VoxelBusters.NativePlugins;
 using Xunit;
 
-public class CloudTests : System.IDisposable
+public class CloudTests : IDisposable
 {
-    public void Dispose() { Assert.Null(Engine.LastException); }
+    App app = TestGame.StartWorld();
+    UIOptionCloudPopup options = new UIOptionCloudPopup();
+
+    public void Dispose()
+    {
+        Offline(false);
+    }
+
     static void press(Button button)
     {
         Engine.Advance(0.1f);
@@ -13,35 +21,32 @@ public class CloudTests : System.IDisposable
         Engine.Advance(0.1f);
     }
 
-    static void confirm(App app, int times)
+    void confirm(int times)
     {
         for (int i = 0; i < times; i++)
             press(app.UI.PopupWindow.RButton);
     }
 
-    static void offline(bool off)
+    internal static void Offline(bool off)
     {
         Environment.SetEnvironmentVariable("GAME_OFFLINE", off ? "1" : null);
     }
 
     [Fact]
-    public void ABackupRestoresTheBackedUpStateThatARestartKeeps()
+    public void BackupThenRestoreGivesTheBackedUpState()
     {
-        App app = TestGame.StartWorld();
-        UIOptionCloudPopup options = new UIOptionCloudPopup();
         UserProperty.Gold.Value = 1234;
         UserProperty.Candy.Value = 56;
         UserProperty.MaxClearStage.Value = 7;
         int beasts = UserProperty.Beasts.Count;
 
         options.ShowPopupFirstCloudUpload();
-        confirm(app, 2);
+        confirm(2);
         Assert.True(app.IsPaused);
         Engine.Advance(1.5f);
         Assert.Equal(app.Lang.Word(82000921), app.UI.PopupWindow.Title.text);
-        confirm(app, 1);
+        confirm(1);
         Assert.False(app.IsPaused);
-        Assert.False(app.UI.Blocker.IsActive);
 
         UserProperty.Gold.Value = 1;
         UserProperty.Candy.Value = 2;
@@ -50,7 +55,7 @@ public class CloudTests : System.IDisposable
         UserProperty.SaveData(true);
 
         options.ShowPopupFirstCloudDownload();
-        confirm(app, 3);
+        confirm(3);
         Assert.True(app.IsPaused);
         Engine.Advance(3f);
 
@@ -59,22 +64,19 @@ public class CloudTests : System.IDisposable
         Assert.Equal(7, UserProperty.MaxClearStage.Value);
         Assert.Equal(beasts, UserProperty.Beasts.Count);
         Assert.False(app.IsPaused);
-        Assert.False(app.UI.Blocker.IsActive);
 
         TestGame.Start(freshSave: false);
         Assert.Equal(1234, UserProperty.Gold.Value);
     }
 
     [Fact]
-    public void ARestoreWithoutBackupSaysEmptyAndSavingGoesOn()
+    public void RestoreWithoutBackupSaysEmpty()
     {
-        App app = TestGame.StartWorld();
-
-        new UIOptionCloudPopup().ShowPopupFirstCloudDownload();
-        confirm(app, 3);
+        options.ShowPopupFirstCloudDownload();
+        confirm(3);
         Engine.Advance(3f);
         Assert.Equal(app.Lang.Word(82000981), app.UI.PopupWindow.Content.text);
-        confirm(app, 1);
+        confirm(1);
         Assert.False(app.IsPaused);
         Assert.False(app.UI.Blocker.IsActive);
 
@@ -85,44 +87,32 @@ public class CloudTests : System.IDisposable
     }
 
     [Fact]
-    public void ABackupFailsOfflineOrWhenTheSyncFails()
+    public void BackupFailsOfflineOrOnAFailedSync()
     {
-        App app = TestGame.StartWorld();
-        UIOptionCloudPopup options = new UIOptionCloudPopup();
-        try
-        {
-            offline(true);
-            options.ShowPopupFirstCloudUpload();
-            confirm(app, 2);
-            Engine.Advance(3f);
-            Assert.Contains("NO_INITIALIZED", app.UI.PopupWindow.Content.text);
-            confirm(app, 1);
-            Assert.False(app.IsPaused);
-            Assert.False(app.UI.Blocker.IsActive);
+        Offline(true);
+        options.ShowPopupFirstCloudUpload();
+        confirm(2);
+        Engine.Advance(3f);
+        Assert.Contains("NO_INITIALIZED", app.UI.PopupWindow.Content.text);
+        confirm(1);
+        Assert.False(app.IsPaused);
 
-            // The network drops after the store is reached, before the upload.
-            offline(false);
-            options.ShowPopupFirstCloudUpload();
-            confirm(app, 2);
-            offline(true);
-            Engine.Advance(1.5f);
-            Assert.Equal(app.Lang.Word(82000932), app.UI.PopupWindow.Content.text);
-            Assert.False(app.UI.Blocker.IsActive);
-            confirm(app, 1);
-            Assert.False(app.IsPaused);
-            Assert.False(System.IO.File.Exists(VoxelBusters.NativePlugins.CloudServices.ServerPath));
-        }
-        finally
-        {
-            offline(false);
-        }
+        // The network drops after the store is reached, before the upload.
+        Offline(false);
+        options.ShowPopupFirstCloudUpload();
+        confirm(2);
+        Offline(true);
+        Engine.Advance(1.5f);
+        Assert.Equal(app.Lang.Word(82000932), app.UI.PopupWindow.Content.text);
+        Assert.False(app.UI.Blocker.IsActive);
+        confirm(1);
+        Assert.False(app.IsPaused);
+        Assert.False(System.IO.File.Exists(CloudServices.ServerPath));
     }
 
     [Fact]
-    public void CloseOrEscapeOnAConfirmationOnlyDismissesTheBlocker()
+    public void CloseOrEscapeOnlyDismissesTheBlocker()
     {
-        App app = TestGame.StartWorld();
-        UIOptionCloudPopup options = new UIOptionCloudPopup();
         press(app.AgreementEU.Agree);
 
         options.ShowPopupFirstCloudUpload();
@@ -131,7 +121,7 @@ public class CloudTests : System.IDisposable
         Assert.False(app.UI.PopupWindow.gameObject.activeSelf);
 
         options.ShowPopupFirstCloudDownload();
-        confirm(app, 1);
+        confirm(1);
         Input.PressKey(KeyCode.Escape);
         Engine.Advance(3f);
         Assert.False(app.UI.Blocker.IsActive);

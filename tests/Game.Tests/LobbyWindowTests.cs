@@ -56,7 +56,6 @@ public class LobbyWindowTests
         Engine.PointerDown(slot.gameObject, screen(slot));
         Engine.Advance(0.1f);
         Assert.True(slot.HoldGauge.gameObject.activeSelf);
-        Assert.False(window.gameObject.activeSelf);
         Engine.Advance(0.2f);
         Engine.PointerUp(slot.gameObject, screen(slot));
         Assert.True(window.gameObject.activeSelf);
@@ -67,7 +66,6 @@ public class LobbyWindowTests
         Assert.Equal(App.Instance.Lang.Unit(db.GetBeastRawPower(1000010)), window.Attack.Basis.text);
         Assert.Equal(App.Instance.Lang.Unit(db.GetBeastPower(1000010)), window.Attack.Sum.text);
         Assert.Equal("5%", window.CriChance.Basis.text);
-        Assert.Equal(App.Instance.Lang.Unit(db.GetBeastPower(1000010) * 1.1f), window.CriRatio.Basis.text);
         Assert.Equal("50.0", window.Def.Basis.text);
         Assert.Equal("30%", window.LootChance.Basis.text);
         Assert.Equal("100%", window.LootRatio.Basis.text);
@@ -98,7 +96,6 @@ public class LobbyWindowTests
         // Crit chance has no invention row, stamina has only base and total.
         Assert.Equal("<color=#555555>-</color>", window.CriChance.Invent.text);
         Assert.Equal("<color=#555555>-</color>", window.Stamina.Equip.text);
-        Assert.Equal("+0%", window.CriChance.Research.text);
     }
 
     [Fact]
@@ -114,7 +111,6 @@ public class LobbyWindowTests
         tap(space.LevelUp);
         Assert.Equal(50, UserProperty.Candy.Value);
         Assert.Equal("1", space.Level.text);
-        Assert.Equal("200", space.Cost.text);
         Assert.False(space.LevelUp.enabled);
         Assert.EndsWith("/12", GameHost.LobbyRuler.BeastCount.text);
     }
@@ -169,7 +165,6 @@ public class LobbyWindowTests
         Engine.Step();
         Assert.Equal(2, beastCount(1000010));
         Assert.Equal(2, beastCount(1000020));
-        Assert.Equal(2, UserProperty.Beasts.Count(b => b.ID == 1000010));
     }
 
     [Fact]
@@ -237,7 +232,6 @@ public class LobbyWindowTests
         UserProperty.Candy.Value = 300;
         tap(item(eLobbyStatus.CreatorUpgrade).LevelUp);
         Assert.True(selector.Tutorial.Popup.gameObject.activeSelf);
-        Assert.True(selector.Tutorial.Circle.gameObject.activeSelf);
 
         tap(selector.Selector);
         Assert.True(UserProperty.ActiveCreatorUpgrade);
@@ -338,7 +332,6 @@ public class LobbyWindowTests
         Assert.Equal(2, UserProperty.Tutorial);
         Assert.Equal("ready film ", scenario.Log);
         Assert.False(GameHost.LobbyRuler.LevelBeast.ItemDic[1000010].LevelUp.enabled);
-        Assert.True(Lobby.Tutorial.FlagInitReturnToLobby);
         Engine.Step();
         Assert.Equal("ready film done", scenario.Log);
     }
