@@ -8,6 +8,10 @@ using UnityEngine.UI;
 
 public static class Program
 {
+    // The pointer stays where the last line left it, as a finger does between down, drag and up.
+    static GameObject dragging;
+    static Vector2 pointer;
+
     public static int Main()
     {
         Engine.LoadSceneObject<App>("App");
@@ -63,16 +67,21 @@ public static class Program
                 Engine.Click(target, point);
                 break;
             case "down":
+                pointer = point;
                 Engine.PointerDown(target, point);
                 break;
             case "up":
-                Engine.PointerUp(target, point);
+                Engine.PointerUp(target, pointer);
+                if (dragging == target)
+                    Engine.EndDrag(target, pointer);
+                dragging = null;
                 break;
             case "drag":
-                point = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
-                Engine.BeginDrag(target, point);
-                Engine.Drag(target, point);
-                Engine.EndDrag(target, point);
+                pointer = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                if (dragging != target)
+                    Engine.BeginDrag(target, pointer);
+                dragging = target;
+                Engine.Drag(target, pointer);
                 break;
             case "send":
                 target.SendMessage(words[2]);
