@@ -36,12 +36,6 @@ namespace GoogleMobileAds.Api
                 return this;
             }
 
-            public Builder AddKeyword(string keyword)
-            {
-                this.Keywords.Add(keyword);
-                return this;
-            }
-
             public AdRequest Build()
             {
                 return new AdRequest(this);
@@ -65,9 +59,7 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
-        Bottom,
-        Center
+        Bottom
     }
 
     public class AdFailedToLoadEventArgs : EventArgs

@@ -6,9 +6,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum PurchaseProcessingResult
@@ -19,18 +17,15 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
         ExistingPurchasePending,
         ProductUnavailable,
-        UserCancelled,
-        Unknown
+        UserCancelled
     }
 
     public enum InitializationFailureReason
     {
         PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 
     public interface IStoreListener
@@ -44,9 +39,7 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IExtensionProvider
@@ -96,7 +89,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }
-        public bool hasReceipt { get { return this.receipt != null; } }
         public string receipt { get; internal set; }
 
         internal Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase)

@@ -77,14 +77,6 @@ namespace UnityEngine.Purchasing
             MainThreadDispatcher.NextFrame(() => this.answer(product, pay));
         }
 
-        public void ConfirmPendingPurchase(Product product)
-        {
-            if (this.unconfirmed.Remove(product))
-            {
-                Console.WriteLine("store: purchase " + product.definition.id + " confirmed");
-            }
-        }
-
         void refuse(Product product, PurchaseFailureReason reason)
         {
             MainThreadDispatcher.NextFrame(() =>

@@ -1,4 +1,4 @@
-// Stands in for UniRx's disposables (Disposable.Create, CompositeDisposable).
+// Stands in for UniRx's disposables (Disposable.Create).
 using System;
 using System.Collections.Generic;
 
@@ -29,39 +29,6 @@ namespace UniRx
             {
                 action();
             }
-        }
-    }
-
-    public sealed class CompositeDisposable : IDisposable
-    {
-        private readonly List<IDisposable> items = new List<IDisposable>();
-
-        public bool IsDisposed { get; private set; }
-
-        public void Add(IDisposable item)
-        {
-            if (this.IsDisposed)
-            {
-                item.Dispose();
-                return;
-            }
-            this.items.Add(item);
-        }
-
-        public void Clear()
-        {
-            var taken = this.items.ToArray();
-            this.items.Clear();
-            foreach (var item in taken)
-            {
-                item.Dispose();
-            }
-        }
-
-        public void Dispose()
-        {
-            this.IsDisposed = true;
-            this.Clear();
         }
     }
 }

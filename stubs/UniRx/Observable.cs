@@ -15,31 +15,14 @@ namespace UniRx
     public static class Observable
     {
         // The Unity parts run as coroutines on the dispatcher host; disposing stops them.
-        // Timer waits in scaled time.
         public static IObservable<Unit> FromCoroutine(Func<IEnumerator> coroutine)
         {
             return Rx.Create<Unit>(observer => MainThreadDispatcher.Run(Drive(coroutine(), observer, true)));
         }
 
-        public static IObservable<T> FromCoroutine<T>(Func<IObserver<T>, IEnumerator> coroutine)
-        {
-            // Rx's observer ignores what the routine sends after it ends the sequence itself.
-            return Rx.Create<T>(observer => MainThreadDispatcher.Run(Drive(coroutine(observer), observer, false)));
-        }
-
         public static IObservable<Unit> FromMicroCoroutine(Func<IEnumerator> coroutine)
         {
             return FromCoroutine(coroutine);
-        }
-
-        public static IObservable<long> Timer(TimeSpan dueTime)
-        {
-            return FromCoroutine<long>(observer => Tick(observer, dueTime));
-        }
-
-        public static IObservable<T> Return<T>(T value)
-        {
-            return Rx.Return(value);
         }
 
         public static IObservable<T> Empty<T>()
@@ -52,24 +35,9 @@ namespace UniRx
             return Rx.Where(source, predicate);
         }
 
-        public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector)
-        {
-            return Rx.Select(source, selector);
-        }
-
         public static IObservable<T> First<T>(this IObservable<T> source)
         {
             return Rx.FirstAsync(source);
-        }
-
-        public static IObservable<T> First<T>(this IObservable<T> source, Func<T, bool> predicate)
-        {
-            return Rx.FirstAsync(source, predicate);
-        }
-
-        public static IObservable<T> Take<T>(this IObservable<T> source, int count)
-        {
-            return Rx.Take(source, count);
         }
 
         public static IObservable<T> Repeat<T>(this IObservable<T> source)
@@ -92,12 +60,6 @@ namespace UniRx
             }
             observer.OnCompleted();
         }
-
-        static IEnumerator Tick(IObserver<long> observer, TimeSpan dueTime)
-        {
-            yield return new WaitForSeconds((float)dueTime.TotalSeconds);
-            observer.OnNext(0);
-        }
     }
 
     public static class ObservableExtensions
@@ -110,21 +72,6 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
         {
             return System.ObservableExtensions.Subscribe(source, onNext);
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
-        {
-            return System.ObservableExtensions.Subscribe(source, onNext, onError);
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
-        {
-            return System.ObservableExtensions.Subscribe(source, onNext, onCompleted);
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-        {
-            return System.ObservableExtensions.Subscribe(source, onNext, onError, onCompleted);
         }
     }
 }

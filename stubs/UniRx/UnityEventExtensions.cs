@@ -17,16 +17,6 @@ namespace UniRx
                 return Disposable.Create(() => unityEvent.RemoveListener(listener));
             });
         }
-
-        public static IObservable<T> AsObservable<T>(this UnityEvent<T> unityEvent)
-        {
-            return Rx.Create<T>(observer =>
-            {
-                UnityAction<T> listener = value => observer.OnNext(value);
-                unityEvent.AddListener(listener);
-                return Disposable.Create(() => unityEvent.RemoveListener(listener));
-            });
-        }
     }
 
     public static class UnityUIComponentExtensions

@@ -15,21 +15,11 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Application
     {
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor => false;
-
         public static string persistentDataPath
         {
             get
@@ -76,14 +66,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Console.WriteLine("error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 
         public static void LogException(Exception exception)
         {
@@ -98,6 +81,5 @@ namespace UnityEngine
         public static int width => 1080;
         public static int height => 1920;
         public static Rect safeArea => new Rect(0, 0, width, height);
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 }

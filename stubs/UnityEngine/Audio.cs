@@ -9,12 +9,6 @@ namespace UnityEngine
         public float length { get; internal set; } = 1;
     }
 
-    public static class AudioListener
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
-    }
-
     public sealed class AudioSource : Behaviour
     {
         double playingUntil = double.NegativeInfinity;
@@ -24,8 +18,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying => !paused && (loop ? playingUntil > double.NegativeInfinity : Time.unscaledD < playingUntil);
 
@@ -38,13 +30,6 @@ namespace UnityEngine
             playingUntil = loop ? double.PositiveInfinity : Time.unscaledD + clip.length / Math.Max(0.01f, Math.Abs(pitch));
         }
 
-        public void PlayDelayed(float delay) => Play();
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1)
-        {
-            if (oneShot != null)
-                Console.WriteLine("sound: " + oneShot.name);
-        }
-
         public void Stop()
         {
             paused = false;
@@ -52,11 +37,6 @@ namespace UnityEngine
         }
 
         public void Pause() => paused = true;
-        public void UnPause() => paused = false;
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
     }
 
     public sealed class Animator : Behaviour
@@ -65,7 +45,6 @@ namespace UnityEngine
         Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public float speed { get; set; } = 1;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         // Stand-in only: the last state (or trigger, or bool set) asked for.
         public string State { get; private set; }
@@ -78,21 +57,12 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Ask(stateName);
         public void SetTrigger(string name) => Ask(name);
-        public void ResetTrigger(string name)
-        {
-        }
 
         public void SetBool(string name, bool value)
         {
             parameters[name] = value;
             Ask($"{name}={(value ? "true" : "false")}");
         }
-
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
     }
 
     public sealed class ParticleSystem : Component
@@ -100,35 +70,8 @@ namespace UnityEngine
         double startedAt = double.NegativeInfinity;
         bool stopped = true;
         float durationValue = 1;
-        bool loopValue;
 
-        public struct MainModule
-        {
-            readonly ParticleSystem system;
-
-            internal MainModule(ParticleSystem system)
-            {
-                this.system = system;
-            }
-
-            public float duration
-            {
-                get { return system.durationValue; }
-                set { system.durationValue = value; }
-            }
-
-            public bool loop
-            {
-                get { return system.loopValue; }
-                set { system.loopValue = value; }
-            }
-        }
-
-        public MainModule main => new MainModule(this);
-        public float duration => durationValue;
-        public bool isPlaying => !stopped && (loopValue || Time.timeD < startedAt + durationValue);
-        public bool isStopped => !isPlaying;
-        public bool IsAlive(bool withChildren = true) => isPlaying;
+        public bool isPlaying => !stopped && Time.timeD < startedAt + durationValue;
 
         public void Play(bool withChildren = true)
         {
@@ -136,12 +79,5 @@ namespace UnityEngine
             stopped = false;
             startedAt = Time.timeD;
         }
-
-        public void Stop(bool withChildren = true) => stopped = true;
-        public void Clear(bool withChildren = true)
-        {
-        }
-
-        public void Pause(bool withChildren = true) => stopped = true;
     }
 }

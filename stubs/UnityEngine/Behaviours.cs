@@ -12,32 +12,13 @@ namespace UnityEngine
         internal bool enabledState;
         internal bool started;
 
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
-
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            var m = Messages.Find(GetType(), methodName, value != null ? 1 : 0);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
-                return null;
-            }
-            return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null));
-        }
 
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine, null, null);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, null, routine, null);
-        public void StopCoroutine(string methodName) => Coroutines.Stop(this, null, null, methodName);
         public void StopAllCoroutines() => Coroutines.StopAll(this);
 
         public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Invokes.Cancel(this, null);
-        public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
-        public bool IsInvoking() => Invokes.Has(this, null);
-        public bool IsInvoking(string methodName) => Invokes.Has(this, methodName);
     }
 
     // The messages the engine sends, looked up by name on each behaviour type and cached.
@@ -142,7 +123,6 @@ namespace UnityEngine
         }
 
         internal static void Cancel(MonoBehaviour mb, string method) => entries.RemoveAll(e => e.Target == (object)mb && (method == null || e.Method == method));
-        internal static bool Has(MonoBehaviour mb, string method) => entries.Exists(e => e.Target == (object)mb && (method == null || e.Method == method));
         internal static void Clear() => entries.Clear();
 
         internal static void Run()

@@ -14,12 +14,8 @@ namespace UnityEngine
 
         public static float time => (float)timeD;
         public static float unscaledTime => (float)unscaledD;
-        public static float realtimeSinceStartup => (float)realtimeD;
-        public static float timeSinceLevelLoad => (float)timeD;
         public static float deltaTime { get; private set; } = (float)Step;
         public static float unscaledDeltaTime { get; private set; } = (float)Step;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         public static float timeScale

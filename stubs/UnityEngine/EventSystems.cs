@@ -56,8 +56,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData
     {
-        public bool used { get; private set; }
-        public void Use() => used = true;
     }
 
     public class BaseEventData : AbstractEventData
@@ -81,16 +79,13 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left,
-            Right,
-            Middle
+            Left
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
 
-        public int pointerId { get; set; } = -1;
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
@@ -99,7 +94,6 @@ namespace UnityEngine.EventSystems
         public float clickTime { get; set; }
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
-        public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
@@ -124,13 +118,6 @@ namespace UnityEngine.EventSystems
         // Events stop while the scene has event systems but none is enabled.
         internal static bool Blocked => systems.Count > 0 && current == null;
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-
-        // True while the last pointer event hit an object of the UI.
-        public bool IsPointerOverGameObject() => Engine.PointerOverUI;
-
         void OnEnable()
         {
             if (!systems.Contains(this))
@@ -149,8 +136,6 @@ namespace UnityEngine
     {
         static PointerEventData pointer;
         static GameObject pointerTarget;
-
-        internal static bool PointerOverUI => pointerTarget != null && pointerTarget.transform is RectTransform;
 
         static void ResetPointer()
         {
@@ -269,22 +254,6 @@ namespace UnityEngine
             data.dragging = false;
             data.pointerDrag = null;
             return handled != null;
-        }
-
-        // Sends OnPointerEnter at the current mouse position.
-        public static bool PointerEnter(GameObject target)
-        {
-            var data = Pointer(target, Input.mousePosition, false);
-            data.pointerEnter = target;
-            return Deliver<IPointerEnterHandler>(target, h => h.OnPointerEnter(data)) != null;
-        }
-
-        // Sends OnPointerExit at the current mouse position.
-        public static bool PointerExit(GameObject target)
-        {
-            var data = Pointer(target, Input.mousePosition, false);
-            data.pointerEnter = null;
-            return Deliver<IPointerExitHandler>(target, h => h.OnPointerExit(data)) != null;
         }
     }
 }

@@ -6,12 +6,10 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase
     {
-        public abstract int GetListenerCount();
     }
 
     public abstract class UnityEventBase<TAction> : UnityEventBase where TAction : Delegate
@@ -21,7 +19,6 @@ namespace UnityEngine.Events
         public void AddListener(TAction call) => listeners.Add(call);
         public void RemoveListener(TAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public override int GetListenerCount() => listeners.Count;
 
         protected void Raise(Action<TAction> call)
         {
@@ -40,11 +37,5 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase<UnityAction<T0>>
     {
         public void Invoke(T0 arg0) => Raise(l => l(arg0));
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase<UnityAction<T0, T1>>
-    {
-        public void Invoke(T0 arg0, T1 arg1) => Raise(l => l(arg0, arg1));
     }
 }

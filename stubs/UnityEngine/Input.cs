@@ -19,22 +19,8 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2
     }
 
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
-    }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
         public float pressure { get; set; }
         public float maximumPossiblePressure { get; set; }
     }
@@ -48,17 +34,12 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => 0;
         public static bool touchPressureSupported => false;
-        public static bool anyKeyDown => keysDown.Count > 0 || down[0] || down[1] || down[2];
-        public static bool anyKey => anyKeyDown || held[0] || held[1] || held[2];
 
         public static bool GetMouseButton(int button) => held[button];
         public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 && down[key - KeyCode.Mouse0]);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 && held[key - KeyCode.Mouse0]);
-        public static bool GetKeyUp(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 && up[key - KeyCode.Mouse0];
         public static Touch GetTouch(int index) => default;
 
         // Stand-in only: presses or releases a mouse button; GetMouseButtonDown/Up answer true during the next frame.

@@ -49,9 +49,7 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
 
         public static void SetInt(string key, int value)
         {
@@ -60,30 +58,10 @@ namespace UnityEngine
             Save();
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            DeleteFromAll(key);
-            Data.floats[key] = value;
-            Save();
-        }
-
         public static void SetString(string key, string value)
         {
             DeleteFromAll(key);
             Data.strings[key] = value ?? "";
-            Save();
-        }
-
-        public static void DeleteKey(string key)
-        {
-            DeleteFromAll(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            loadedFrom = FilePath;
             Save();
         }
 
@@ -151,20 +129,6 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json))
                 return null;
             return JsonSerializer.Deserialize(json, type, compact);
-        }
-
-        public static void FromJsonOverwrite(string json, object target)
-        {
-            using var doc = JsonDocument.Parse(json);
-            var info = compact.GetTypeInfo(target.GetType());
-            foreach (var prop in doc.RootElement.EnumerateObject())
-            {
-                foreach (var p in info.Properties)
-                {
-                    if (p.Name == prop.Name && p.Set != null)
-                        p.Set(target, prop.Value.Deserialize(p.PropertyType, compact));
-                }
-            }
         }
     }
 }

@@ -5,11 +5,7 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
-        public Color backgroundColor { get; set; } = Color.black;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
         public float aspect => (float)Screen.width / Screen.height;
 
         // The camera tagged MainCamera, or else the first active one.
@@ -47,45 +43,17 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material instance;
-
-        public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get; set; }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-
-        public Material material
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null) { name = "Default-Material" };
-                    sharedMaterial = instance;
-                }
-                return instance;
-            }
-            set
-            {
-                instance = value;
-                sharedMaterial = value;
-            }
-        }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
 
         internal Vector2 Center => transform.TransformPoint(offset);
@@ -100,12 +68,6 @@ namespace UnityEngine
         }
 
         public virtual Bounds bounds => new Bounds(Center, Vector3.zero);
-
-        public virtual bool OverlapPoint(Vector2 point)
-        {
-            var b = bounds;
-            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-        }
     }
 
     public sealed class BoxCollider2D : Collider2D
@@ -114,20 +76,8 @@ namespace UnityEngine
         public override Bounds bounds => new Bounds(Center, Vector2.Scale(size, Scale));
     }
 
-    public sealed class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-
-        float WorldRadius => radius * Math.Max(Scale.x, Scale.y);
-
-        public override Bounds bounds => new Bounds(Center, new Vector3(WorldRadius * 2, WorldRadius * 2, 0));
-        public override bool OverlapPoint(Vector2 point) => (point - Center).sqrMagnitude <= WorldRadius * WorldRadius;
-    }
-
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
-
         public static void DrawWireSphere(Vector3 center, float radius)
         {
         }

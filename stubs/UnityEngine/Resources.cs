@@ -25,18 +25,15 @@ namespace UnityEngine
         }
 
         public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
-        public byte[] bytes => (byte[])data.Clone();
         public override string ToString() => text;
     }
 
     public class Sprite : Object
     {
-        public Rect rect { get; internal set; } = new Rect(0, 0, 64, 64);
     }
 
     public class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
@@ -63,31 +60,8 @@ namespace UnityEngine
         {
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public bool HasProperty(string name) => properties.ContainsKey(name);
         public void SetFloat(string name, float value) => properties[name] = value;
-        public float GetFloat(string name) => properties.TryGetValue(name, out var v) && v is float f ? f : 0;
-        public void SetInt(string name, int value) => properties[name] = (float)value;
-        public int GetInt(string name) => (int)GetFloat(name);
-        public void SetColor(string name, Color value) => properties[name] = value;
-        public Color GetColor(string name) => properties.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         internal override Object CloneAsset() => new Material(this);
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1;
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 
     public static class Resources
@@ -99,7 +73,6 @@ namespace UnityEngine
         internal static void ClearCache() => cache.Clear();
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type type)
         {
@@ -117,15 +90,6 @@ namespace UnityEngine
             cache[(path, type)] = result;
             return result;
         }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load<T>(path) };
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type) };
-
-        public static void UnloadAsset(Object asset)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 
         static string FindFile(string path)
         {
@@ -158,8 +122,5 @@ namespace UnityEngine
                 MakeScene(go, null, false);
             return (T)obj;
         }
-
-        // Unloads a scene built by LoadSceneObject: its objects are destroyed at once.
-        public static void UnloadSceneObject(GameObject root) => DestroyNow(root);
     }
 }

@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTransform;
@@ -54,25 +48,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRot.eulerAngles; }
-            set { localRot = Quaternion.Euler(value); }
-        }
-
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
-
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -81,47 +57,14 @@ namespace UnityEngine
             return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
         }
 
-        public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-                localRot = localRot * q;
-            else
-                rotation = q * rotation;
-        }
-
         public Transform parent
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get
-            {
-                var t = this;
-                while (t.parentTransform != null)
-                    t = t.parentTransform;
-                return t;
-            }
-        }
-
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentTransform)
-            {
-                if (t == p)
-                    return true;
-            }
-            return false;
-        }
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -161,12 +104,6 @@ namespace UnityEngine
         }
 
         List<Transform> Siblings => parentTransform != null ? parentTransform.children : null;
-
-        public int GetSiblingIndex()
-        {
-            var s = Siblings;
-            return s != null ? s.IndexOf(this) : Engine.RootList.IndexOf(go);
-        }
 
         public void SetSiblingIndex(int index)
         {
@@ -244,12 +181,6 @@ namespace UnityEngine
             z = v.z;
         }
 
-        public Vector2 anchoredPosition
-        {
-            get { return anchored; }
-            set { anchored = value; }
-        }
-
         public Vector2 sizeDelta
         {
             get { return sizeDeltaValue; }
@@ -268,40 +199,12 @@ namespace UnityEngine
             set { anchorMaxValue = value; }
         }
 
-        public Vector2 pivot
-        {
-            get { return pivotValue; }
-            set { pivotValue = value; }
-        }
-
         public Rect rect
         {
             get
             {
                 var size = sizeDeltaValue + Vector2.Scale(anchorMaxValue - anchorMinValue, ParentRect.size);
                 return new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
-            }
-        }
-
-        public Vector2 offsetMin
-        {
-            get { return anchored - Vector2.Scale(sizeDeltaValue, pivotValue); }
-            set
-            {
-                var d = value - offsetMin;
-                sizeDeltaValue -= d;
-                anchored += Vector2.Scale(d, Vector2.one - pivotValue);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchored + Vector2.Scale(sizeDeltaValue, Vector2.one - pivotValue); }
-            set
-            {
-                var d = value - offsetMax;
-                sizeDeltaValue += d;
-                anchored += Vector2.Scale(d, pivotValue);
             }
         }
 

@@ -5,25 +5,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
-    }
-
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceCamera;
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public float scaleFactor { get; set; } = 1;
 
         // A root canvas covers the screen.
         internal override void OnAdded()
@@ -51,65 +36,21 @@ namespace UnityEngine.UI
         Material materialValue;
 
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform => (RectTransform)transform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
 
         public virtual Material material
         {
             get { return materialValue ?? (defaultMaterial ??= new Material((Shader)null) { name = "Default UI Material" }); }
             set { materialValue = value; }
         }
-
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public enum FillMethod
-        {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
-        }
-
-        float fill = 1;
-
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
-
-        public float fillAmount
-        {
-            get { return fill; }
-            set { fill = Mathf.Clamp01(value); }
-        }
-
-        public override void SetNativeSize()
-        {
-            if (sprite != null)
-                rectTransform.sizeDelta = sprite.rect.size;
-        }
     }
 
     public class Text : MaskableGraphic
@@ -121,10 +62,6 @@ namespace UnityEngine.UI
             get { return value; }
             set { this.value = value ?? ""; }
         }
-
-        public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
     }
 
     public class Selectable : UIBehaviour
@@ -132,12 +69,6 @@ namespace UnityEngine.UI
         bool interactableValue = true;
 
         public Graphic targetGraphic { get; set; }
-
-        public bool interactable
-        {
-            get { return interactableValue; }
-            set { interactableValue = value; }
-        }
 
         public Image image
         {
@@ -188,7 +119,6 @@ namespace UnityEngine.UI
         bool on;
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public Graphic graphic { get; set; }
 
         public bool isOn
         {
@@ -201,8 +131,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-
-        public void SetIsOnWithoutNotify(bool value) => on = value;
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
@@ -219,23 +147,10 @@ namespace UnityEngine.UI
         }
 
         float valueField;
-        float min;
         float max = 1;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public bool wholeNumbers { get; set; }
-
-        public float minValue
-        {
-            get { return min; }
-            set { min = value; Set(valueField, true); }
-        }
-
-        public float maxValue
-        {
-            get { return max; }
-            set { max = value; Set(valueField, true); }
-        }
 
         public float value
         {
@@ -243,17 +158,9 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(min, max) ? 0 : Mathf.InverseLerp(min, max, valueField); }
-            set { this.value = Mathf.Lerp(min, max, value); }
-        }
-
-        public void SetValueWithoutNotify(float input) => Set(input, false);
-
         void Set(float input, bool notify)
         {
-            float v = Mathf.Clamp(input, Math.Min(min, max), Math.Max(min, max));
+            float v = Mathf.Clamp(input, Math.Min(0, max), Math.Max(0, max));
             if (wholeNumbers)
                 v = Mathf.Round(v);
             if (v == valueField)
@@ -267,16 +174,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode
-        {
-            ConstantPixelSize,
-            ScaleWithScreenSize,
-            ConstantPhysicalSize
-        }
-
-        public ScaleMode uiScaleMode { get; set; } = ScaleMode.ScaleWithScreenSize;
-        public Vector2 referenceResolution { get; set; } = new Vector2(1080, 1920);
         public float matchWidthOrHeight { get; set; }
-        public float scaleFactor { get; set; } = 1;
     }
 }

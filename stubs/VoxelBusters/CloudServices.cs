@@ -12,10 +12,7 @@ namespace VoxelBusters.NativePlugins
     public enum eCloudDataStoreValueChangeReason
     {
         SERVER_CHANGE,
-        INITIAL_SYNC_CHANGE,
-        // Never raised: the file has no quota and no account.
-        QUOTA_VIOLATION_CHANGE,
-        STORE_ACCOUNT_CHANGE
+        INITIAL_SYNC_CHANGE
     }
 
     public static class NPBinding
