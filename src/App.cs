@@ -47,8 +47,8 @@ public class App : MonoBehaviour
         this.GameService = new GameService();
         this.CloudService = new CloudService();
 
+        // The store lists the shop table's IAP goods, so the tables are read first.
         GameHost.GameDB = new GameData();
-        // The store's products are the shop table's IAP goods.
         this.IAPSystem = new IAPSystem();
         UserProperty.Load();
         this.Sound.Initialize();
@@ -80,7 +80,7 @@ public class App : MonoBehaviour
             this.CurrentPage.OnApplicationWakeUp();
     }
 
-    internal void openPage(Page page)
+    private void openPage(Page page)
     {
         if (this.CurrentPage != null && this.CurrentPage != page)
             this.CurrentPage.Dispose();

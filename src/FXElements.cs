@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class FXElements : MonoBehaviour
 {
-    // A burst prop picks one of these; a scene without art leaves a single blank one.
+    // A burst prop picks one of these, so a scene without art keeps one empty slot.
     public Sprite[] ProbDebris = new Sprite[1];
     public FXDestroySelf OverClockFX;
     public ParticleSystem ProjectileTrail;

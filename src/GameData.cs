@@ -60,7 +60,6 @@ public class GameData
             this.lobbyStringDic.Add(row.Type, row);
     }
 
-    #region Beast stats
     // Bonuses are fractions added together: a power of 100 with +10% equipment and +5% research
     // is 115.
     public float GetBeastRawPower(int id) { return this.BeastDic[id].Power; }
@@ -130,7 +129,6 @@ public class GameData
     }
 
     public eProjectileType GetProjectileTypeByBeastID(int id) { return this.BeastDic[id].ProjectileType; }
-    #endregion
 
     public bool IsActiveADGoldBuff { get; set; }
     public float ADGoldBuff { get { return this.table.Values.ADGoldBuff; } }
@@ -151,7 +149,6 @@ public class GameData
 
     public float GetCoolTime(eCoolTime type) { return this.coolTimeDic[type]; }
 
-    #region Lobby
     public int CreatorMaxStack { get { return this.table.CreatorTable[levelOf(eLobbyStatus.CreatorMaxCount)].StackCount; } }
     public float CreatorTime { get { return this.table.CreatorTable[levelOf(eLobbyStatus.CreatorTime)].ReduceTime; } }
     public int LobbySpace { get { return this.table.Space[levelOf(eLobbyStatus.Space)].MaxCount; } }
@@ -233,14 +230,12 @@ public class GameData
     public float OverClockAutoCreateTime { get { return this.table.Values.OverClockAutoCreateTime; } }
     public float OverClockAutoUnionTime { get { return this.table.Values.OverClockAutoUnionTime; } }
     public TimeSpan WorkTimeOverClock { get { return TimeSpan.FromSeconds(this.table.Values.OverClockWorkTime); } }
-    #endregion
 
     public int EquipFindAllowAccountLevel { get { return this.table.Values.EquipFindAllowAccountLevel; } }
 
     private static int levelOf(eLobbyStatus type) { return UserProperty.LobbyFuncLevel[type].Value; }
     private static int levelOf(eBattleItem type) { return UserProperty.BattleFuncLevel[type].Value; }
 
-    #region Table rows
     private class Table
     {
         public ValueRow Values;
@@ -283,5 +278,4 @@ public class GameData
     private class InventionRow { public eInvent Type; public float[] Factors; }
     private class CoolTimeRow { public eCoolTime Type; public float Seconds; }
     private class LobbyStringRow { public eLobbyStatus Type; public int Name; public int Descript; public int Next; public int ValueName; public int ValueUnit; }
-    #endregion
 }

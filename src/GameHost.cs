@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -14,7 +12,6 @@ public static class GameHost
     public static BeastCagePool BeastUncageFXPool;
     public static ProjectileResFactory ProjectileResFactory;
 
-    #region Battle
     private const float FX_LIFETIME = 1f;
 
     public static BattleBeastGenerator BattleBeastGenerator = new BattleBeastGenerator();
@@ -113,7 +110,7 @@ public static class GameHost
     }
 
     /// <summary>
-    /// Props in the range burst into debris, or are removed when isDestroy.
+    /// Props in the range burst into debris (isBurst), and are removed too when isDestroy.
     /// </summary>
     public static void BurstProbInRange(RangeXInfo range, bool isDestroy = false, bool isBurst = true)
     {
@@ -175,5 +172,4 @@ public static class GameHost
         pool.Initialize(fxPrefab, 2, 2);
         return pool;
     }
-    #endregion
 }

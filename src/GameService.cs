@@ -7,11 +7,8 @@ namespace Allanex.Service
     /// </summary>
     public class GameService
     {
-        public bool IsSignedIn { get; private set; }
-
         public void Initialize()
         {
-            this.IsSignedIn = false;
             Debug.Log("game service: not signed in");
         }
     }

@@ -20,14 +20,17 @@ public class UILevelUPButtonEventTrigger : MonoBehaviour, IPointerDownHandler, I
         StartCoroutine(OnHoldButton());
     }
 
+    // The hold stops at once: a click still due after release would add to the button's own.
     public void OnPointerUp(PointerEventData data)
     {
         IsButtonHold = false;
+        StopAllCoroutines();
     }
 
     public void OnPointerExit(PointerEventData data)
     {
         IsButtonHold = false;
+        StopAllCoroutines();
     }
 
     public virtual IEnumerator OnHoldButton()

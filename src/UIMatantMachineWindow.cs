@@ -57,6 +57,7 @@ public class UIMatantMachineWindow : MonoBehaviour
         App.Instance.BackKeyExecute.Push(() =>
         {
             closeWindow();
+            onCancel();
         });
 
         App.Instance.Sound.Fx.Play(eSFXType.UI, "Lobby_WindowOpen");

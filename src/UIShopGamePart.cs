@@ -22,7 +22,6 @@ public class UIShopGamePart : UIShopPart
         ShowGamePartSuccess();
     }
 
-    // Buy buttons follow what the player can pay.
     public void ReloadInfoCandy()
     {
         foreach (UIShopGamePartItem item in Items)

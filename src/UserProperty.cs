@@ -93,7 +93,6 @@ public static class UserProperty
         App.Instance.RequestResumeGame();
     }
 
-    #region Beasts
     public static BeastData AddBeast(int id)
     {
         BeastData data = new BeastData(id, ++lastSerial, false, GameHost.GameDB.GetBeastMaxStamina(id));
@@ -111,9 +110,7 @@ public static class UserProperty
         Array stats = Enum.GetValues(typeof(eStat));
         EquipLevel[(eStat)stats.GetValue(UnityEngine.Random.Range(0, stats.Length))].Value++;
     }
-    #endregion
 
-    #region Creator
     public static void AddBeastStack(int count)
     {
         int max = GameHost.GameDB.CreatorMaxStack;
@@ -141,9 +138,7 @@ public static class UserProperty
         LobbyFuncLevel[type].Value++;
         Candy.TakeOut(cost);
     }
-    #endregion
 
-    #region Cool time
     // A running cool time is kept unless restart is asked; it counts game time.
     public static void SetStartCoolTime(eCoolTime type, bool restart)
     {
@@ -164,9 +159,7 @@ public static class UserProperty
             return 1f;
         return Mathf.Clamp01((Time.time - start) / GameHost.GameDB.GetCoolTime(type));
     }
-    #endregion
 
-    #region Save state
     private static Dictionary<T, IntEnc> makeLevels<T>()
     {
         Dictionary<T, IntEnc> levels = new Dictionary<T, IntEnc>();
@@ -356,5 +349,4 @@ public static class UserProperty
             return data;
         }
     }
-    #endregion
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UniRx;
 
@@ -27,7 +26,6 @@ public class WorldPage : App.Page
         // The title leaves sound effects muted after its start sound; the world plays them.
         this.App.Sound.Fx.Mute = false;
 
-        // lobby parts
         SubScene_Lobby lobby = GameHost.Bind.Lobby;
         GameHost.GameScreen = new GameScreen(lobby);
         GameHost.LobbyRuler = lobby.Ruler;
@@ -52,7 +50,6 @@ public class WorldPage : App.Page
         lobby.Tutorial.Initialize();
         lobby.CreatorSelector.Initialize();
 
-        // battle parts
         GameHost.ProjectileResFactory = new ProjectileResFactory(GameHost.Bind.Battle.transform);
         GameHost.InitializeBattle();
     }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Where an amount of a currency came from; TakeOut spends the lowest value first.
+/// Where an amount of a currency came from; TakeOut spends from the lowest code first.
 /// </summary>
 public enum ePropertyCode
 {

@@ -211,6 +211,16 @@ public class LobbyTests
         Engine.Advance(3f);
         Assert.Equal(ePawnState.Lobby_Idle, beast.CurrentState);
 
+        // Escape cancels as the button does.
+        App.Instance.IsAgreedEU = true;
+        carry(beast, machine.MachineRect);
+        Engine.Advance(0.5f);
+        Input.PressKey(KeyCode.Escape);
+        Engine.Step();
+        Assert.False(window.gameObject.activeSelf);
+        Engine.Advance(3f);
+        Assert.Equal(ePawnState.Lobby_Idle, beast.CurrentState);
+
         UserProperty.Candy.Value = cost;
         carry(beast, machine.MachineRect);
         Engine.Advance(0.5f);
