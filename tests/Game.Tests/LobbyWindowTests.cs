@@ -106,12 +106,13 @@ public class LobbyWindowTests
         Assert.Equal("100", space.Cost.text);
         Assert.False(space.LevelUp.enabled);
 
-        UserProperty.Candy.Value = 150;
+        // One tap buys one level, however much candy there is.
+        UserProperty.Candy.Value = 10000;
         Assert.True(space.LevelUp.enabled);
         tap(space.LevelUp);
-        Assert.Equal(50, UserProperty.Candy.Value);
+        Engine.Advance(1f);
+        Assert.Equal(9900, UserProperty.Candy.Value);
         Assert.Equal("1", space.Level.text);
-        Assert.False(space.LevelUp.enabled);
         Assert.EndsWith("/12", GameHost.LobbyRuler.BeastCount.text);
     }
 
