@@ -38,8 +38,7 @@ public class AutoUnion : MonoBehaviour
         foreach (BeastSpirit spirit in ruler.GetComponentsInChildren<BeastSpirit>())
         {
             BeastData data = spirit.SelfData;
-            int nextID = getNextID(data.ID);
-            if (data.IsLock || data.IsBattleMember || nextID == 0)
+            if (ruler.IsUnionable(data) == false)
             {
                 continue;
             }
@@ -52,18 +51,7 @@ public class AutoUnion : MonoBehaviour
             }
             waiting.Remove(data.ID);
 
-            // Merge luck: at its chance the merge jumps one grade further.
-            double jumpChance = GameHost.GameDB.GetLobbyStatusRawValue(eLobbyStatus.UnionUpgradeChance, UserProperty.LobbyFuncLevel[eLobbyStatus.UnionUpgradeChance].Value);
-            if (Random.value < jumpChance && getNextID(nextID) != 0)
-            {
-                nextID = getNextID(nextID);
-            }
-
-            Vector3 pos = pair.transform.position;
-            ruler.RemoveBeastBaby(pair);
-            ruler.RemoveBeastBaby(spirit);
-            ruler.AddNewBeastSpirit(nextID, pos, 1f, ePawnState.Lobby_Spawn);
-            ruler.RequestAnnounceNewBeast(nextID);
+            ruler.UnionBeasts(pair, spirit);
 
             if (unionAll == false)
             {
@@ -81,20 +69,5 @@ public class AutoUnion : MonoBehaviour
 
             ExecuteAutoUnion(unionAll: false);
         }
-    }
-
-    // The next grade is the lowest table id above the beast's mutant, which is its id + 1; 0 when
-    // the beast is the last grade.
-    private static int getNextID(int id)
-    {
-        int next = 0;
-        foreach (int key in GameHost.GameDB.BeastDic.Keys)
-        {
-            if (key > id + 1 && (next == 0 || key < next))
-            {
-                next = key;
-            }
-        }
-        return next;
     }
 }

@@ -1,20 +1,26 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
 /// An owned beast standing in the lobby. Pressed it is picked up and follows the pointer; let go
-/// it goes to the trash or the mutant machine under it, or back onto the lobby floor.
+/// it goes to the trash, the mutant machine or the lane slot under it, merges with a beast of its
+/// id under it, or goes back onto the lobby floor. A press held still locks or unlocks it.
 /// </summary>
 public class BeastSpirit : Pawn, IPointerDownHandler, IDragHandler, IPointerUpHandler
 {
     // World distance a press may move and still count as held still.
     public const float LockDragThreshold = 0.5f;
+    // Seconds a still press takes to lock or unlock: the tutorial's lock gauge fills in one.
+    public const float LockHoldTime = 1f;
 
     public Animator Animator;
     public SpriteRenderer Sprite;
     public GameObject LockIcon;
 
     private bool picked = false;
+    private bool carried = false;
+    private Vector2 pressPos;
 
     public BeastData SelfData { get; private set; }
 
@@ -60,6 +66,11 @@ public class BeastSpirit : Pawn, IPointerDownHandler, IDragHandler, IPointerUpHa
         picked = true;
         ruler.IsOnClickBeast = true;
         SetCurrentState(ePawnState.Lobby_Picked);
+
+        carried = false;
+        pressPos = App.Instance.LobbyCamera.ScreenToWorldPoint(data.position);
+        StopAllCoroutines();
+        StartCoroutine(holdToLock());
     }
 
     public void OnDrag(PointerEventData data)
@@ -69,7 +80,9 @@ public class BeastSpirit : Pawn, IPointerDownHandler, IDragHandler, IPointerUpHa
             return;
         }
 
-        this.transform.position = (Vector2)App.Instance.LobbyCamera.ScreenToWorldPoint(data.position);
+        Vector2 pointerPos = App.Instance.LobbyCamera.ScreenToWorldPoint(data.position);
+        this.transform.position = pointerPos;
+        carried |= Vector2.Distance(pressPos, pointerPos) >= LockDragThreshold;
 
         SubScene_Lobby lobby = GameHost.Bind.Lobby;
         hover(lobby.BeastTrash, isOver(lobby.BeastTrash.TrashRect, data.position), data);
@@ -88,6 +101,9 @@ public class BeastSpirit : Pawn, IPointerDownHandler, IDragHandler, IPointerUpHa
 
         // A busy machine does not light up under the beast but still answers the drop.
         SubScene_Lobby lobby = GameHost.Bind.Lobby;
+        UIBeastLaneSlot laneSlot = System.Array.Find(new[] { lobby.LaneSlot0, lobby.LaneSlot1, lobby.LaneSlot2 }, slot => isOver(slot.SlotRect, data.position));
+        // A press held still locks; only a carried beast merges.
+        BeastSpirit pair = carried ? GameHost.LobbyRuler.FindUnionPair(this) : null;
         if (isOver(lobby.BeastTrash.TrashRect, data.position))
         {
             lobby.BeastTrash.RequestDeleteBeast(this);
@@ -95,6 +111,14 @@ public class BeastSpirit : Pawn, IPointerDownHandler, IDragHandler, IPointerUpHa
         else if (lobby.MutantMachine.IsUsable && isOver(lobby.MutantMachine.MachineRect, data.position))
         {
             lobby.MutantMachine.RequestChangeBeast(this);
+        }
+        else if (laneSlot != null)
+        {
+            laneSlot.AssignBeast(this);
+        }
+        else if (pair != null)
+        {
+            GameHost.LobbyRuler.UnionBeasts(pair, this);
         }
         else
         {
@@ -104,6 +128,25 @@ public class BeastSpirit : Pawn, IPointerDownHandler, IDragHandler, IPointerUpHa
         // A lifted touch leaves whatever it was over.
         hover(lobby.BeastTrash, false, data);
         hover(lobby.MutantMachine, false, data);
+    }
+
+    // Gives up once the press is let go or moves past LockDragThreshold.
+    private IEnumerator holdToLock()
+    {
+        float held = 0f;
+        while (held < LockHoldTime)
+        {
+            yield return null;
+            if (picked == false || carried)
+            {
+                yield break;
+            }
+            held += Time.unscaledDeltaTime;
+        }
+
+        SelfData.IsLock = !SelfData.IsLock;
+        DisplayLockInfo();
+        UserProperty.SaveData(true);
     }
 
     // The drop targets learn from the carried beast when the pointer comes over their slot on

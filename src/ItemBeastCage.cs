@@ -36,6 +36,7 @@ public class ItemBeastCage : MonoBehaviour
             // The summon's lock holds only while it is caged.
             spirit.SelfData.IsLock = false;
             spirit.DisplayLockInfo();
+            spirit.SetCurrentState(ePawnState.Lobby_Idle);
         }
 
         if (OnFinish != null)

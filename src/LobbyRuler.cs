@@ -13,6 +13,9 @@ public class LobbyRuler : MonoBehaviour
     public UIShopGamePart ShopGamePart = new UIShopGamePart();
     public UIBeastLevelList LevelBeast;
 
+    // World distance within which a carried beast is let go on another.
+    private const float unionReach = 1f;
+
     private List<BeastSpirit> spirits = new List<BeastSpirit>();
     private BeastSpirit spiritPrefab;
 
@@ -29,7 +32,8 @@ public class LobbyRuler : MonoBehaviour
 
         foreach (BeastData data in UserProperty.Beasts)
         {
-            makeSpirit(data, new Vector2(data.GridX, data.GridY), 1f, ePawnState.Lobby_Idle);
+            // A lane slot's beast is on the battle lane, not on the floor.
+            makeSpirit(data, new Vector2(data.GridX, data.GridY), 1f, ePawnState.Lobby_Idle).gameObject.SetActive(!data.IsBattleMember);
         }
         RefreshBeastCountUI();
     }
@@ -100,7 +104,65 @@ public class LobbyRuler : MonoBehaviour
             return;
         }
         UserProperty.BeastBook.Add(id);
+        UserProperty.SaveData(true);
         App.Instance.UI.ShowSplash(App.Instance.Lang.Word(id));
+    }
+
+    public BeastSpirit FindSpirit(BeastData data)
+    {
+        return spirits.Find(spirit => spirit.SelfData == data);
+    }
+
+    // Locked beasts, battle members and the last grade stay out of every merge.
+    public bool IsUnionable(BeastData data)
+    {
+        return data.IsLock == false && data.IsBattleMember == false && getNextBeastID(data.ID) != 0;
+    }
+
+    // The beast of its own id that a carried beast is let go on, when the two may merge.
+    public BeastSpirit FindUnionPair(BeastSpirit carried)
+    {
+        if (IsUnionable(carried.SelfData) == false)
+        {
+            return null;
+        }
+        return spirits.Find(spirit => spirit != carried && spirit.gameObject.activeSelf && spirit.SelfData.ID == carried.SelfData.ID
+            && IsUnionable(spirit.SelfData) && Vector2.Distance(spirit.transform.position, carried.transform.position) < unionReach);
+    }
+
+    /// <summary>
+    /// Two beasts of one id become one beast of the next grade where the first stood. Merge luck:
+    /// at the union upgrade chance it jumps one grade further.
+    /// </summary>
+    public void UnionBeasts(BeastSpirit stay, BeastSpirit other)
+    {
+        int nextID = getNextBeastID(stay.SelfData.ID);
+        double jumpChance = GameHost.GameDB.GetLobbyStatusRawValue(eLobbyStatus.UnionUpgradeChance, UserProperty.LobbyFuncLevel[eLobbyStatus.UnionUpgradeChance].Value);
+        if (Random.value < jumpChance && getNextBeastID(nextID) != 0)
+        {
+            nextID = getNextBeastID(nextID);
+        }
+
+        Vector3 pos = stay.transform.position;
+        RemoveBeastBaby(stay);
+        RemoveBeastBaby(other);
+        AddNewBeastSpirit(nextID, pos, 1f, ePawnState.Lobby_Idle);
+        RequestAnnounceNewBeast(nextID);
+    }
+
+    // The next grade is the lowest table id above the beast's mutant, which is its id + 1; 0 when
+    // the beast is the last grade.
+    private static int getNextBeastID(int id)
+    {
+        int next = 0;
+        foreach (int key in GameHost.GameDB.BeastDic.Keys)
+        {
+            if (key > id + 1 && (next == 0 || key < next))
+            {
+                next = key;
+            }
+        }
+        return next;
     }
 
     public void ShowMutantAlarm(int id)

@@ -5,8 +5,9 @@ using UnityEngine;
 /// </summary>
 public class SubScene_Lobby : MonoBehaviour
 {
-    // The fence in world units: x..y horizontally, z..w vertically.
-    public Vector4 LobbyFence = new Vector4(-10f, 10f, -6f, 10f);
+    // The fence in world units: x..y horizontally, z..w vertically; the floor the lobby camera
+    // shows between the machines' row and the lane slots' row.
+    public Vector4 LobbyFence = new Vector4(-2.8f, 2.8f, -3.5f, 3.5f);
     public float BeastRenderLimitY = 14f;
 
     public LobbyRuler Ruler;
@@ -38,11 +39,15 @@ public class SubScene_Lobby : MonoBehaviour
     public UIShopBookTypeElement ShopIAPElement;
     public Color[] ShopIAPGrowthPackColors = { Color.green, Color.cyan, Color.blue, Color.magenta, Color.red };
 
-    // The scene's layout: the trash and the mutant machine stand apart at the lobby's lower corners.
+    // The scene's layout: the trash and the mutant machine stand apart at the lobby's lower corners,
+    // the three lane slots in a row along its top.
     void Awake()
     {
         BeastTrash.transform.position = new Vector2(-2.25f, -4f);
         MutantMachine.transform.position = new Vector2(2.25f, -4f);
+        LaneSlot0.transform.position = new Vector2(-1.5f, 4f);
+        LaneSlot1.transform.position = new Vector2(0f, 4f);
+        LaneSlot2.transform.position = new Vector2(1.5f, 4f);
     }
 
     public Vector2 GetRandomPosInsideFence(float margin)

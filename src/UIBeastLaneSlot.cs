@@ -11,6 +11,7 @@ public class UIBeastLaneSlot : MonoBehaviour
     public GameObject LockMask;
     public UILaneSlotUnlockAniEvent UnlockAni;
     public UILaneBeastInfo BeastInfo;
+    public RectTransform SlotRect;
 
     public int SlotID { get; private set; }
 
@@ -28,15 +29,40 @@ public class UIBeastLaneSlot : MonoBehaviour
         UnlockAni.Slot = this;
         BeastInfo.Lane = this;
 
-        Icon.gameObject.SetActive(IsAssigned);
-        if (IsAssigned)
-        {
-            Icon.sprite = App.Instance.BeastElements.GetLobbyBeastIconSprite(UserProperty.BeastSlots[slotID].ID);
-        }
+        refreshIcon();
     }
 
     public void SetUnlockSlot()
     {
         LockMask.SetActive(false);
+    }
+
+    /// <summary>
+    /// The beast leaves the lobby floor for this slot's lane; the one it takes over from comes back
+    /// to the floor.
+    /// </summary>
+    public void AssignBeast(BeastSpirit spirit)
+    {
+        if (IsAssigned)
+        {
+            BeastSpirit former = GameHost.LobbyRuler.FindSpirit(UserProperty.BeastSlots[SlotID]);
+            former.gameObject.SetActive(true);
+            former.DropOnLobby();
+        }
+
+        UserProperty.BeastSlots[SlotID] = spirit.SelfData;
+        spirit.gameObject.SetActive(false);
+        refreshIcon();
+        UserProperty.SaveData(true);
+        GameHost.SetupStage();
+    }
+
+    private void refreshIcon()
+    {
+        Icon.gameObject.SetActive(IsAssigned);
+        if (IsAssigned)
+        {
+            Icon.sprite = App.Instance.BeastElements.GetLobbyBeastIconSprite(UserProperty.BeastSlots[SlotID].ID);
+        }
     }
 }

@@ -217,6 +217,7 @@ public class UIMutantMachine : UIEventTrigger
         BeastSpirit mutant = GameHost.LobbyRuler.AddNewBeastSpirit(mutantID, pos, 1f, ePawnState.Lobby_Picked);
         mutant.SelfData.IsLock = true;
         mutant.DisplayLockInfo();
+        UserProperty.SaveData(true);
 
         yield return new WaitForSeconds(4.5f);
         Icon.SetActive(false);

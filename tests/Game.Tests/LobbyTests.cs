@@ -26,7 +26,7 @@ public class LobbyTests
     }
 
     // Picks the beast up, carries it over the target and lets it go there.
-    static void carry(BeastSpirit beast, RectTransform target)
+    static void carry(BeastSpirit beast, Component target)
     {
         Vector2 to = screen(target);
         Engine.PointerDown(beast.gameObject, screen(beast));
@@ -84,6 +84,9 @@ public class LobbyTests
         Assert.True(beast.gameObject.activeSelf);
         Assert.False(beast.SelfData.IsLock);
         Assert.InRange(beast.Sprite.color.r, 0.45f, 0.55f);
+        Assert.Equal(ePawnState.Lobby_Idle, beast.CurrentState);
+        Assert.InRange(screen(beast).x, 0f, 1080f);
+        Assert.InRange(screen(beast).y, 0f, 1920f);
         Assert.DoesNotContain(GameHost.BeastUncageFXPool.GetComponentsInChildren<ItemBeastCage>(true), c => c.gameObject.activeSelf);
         Assert.Single(UserProperty.Beasts);
         Assert.Equal("1/" + GameHost.GameDB.LobbySpace, Lobby.Ruler.BeastCount.text);
@@ -247,6 +250,99 @@ public class LobbyTests
 
         tap(machine.Help);
         Assert.Equal(word(60000012), App.Instance.UI.PopupWindow.Content.text);
+
+        TestGame.StartWorld(freshSave: false);
+        Assert.True(UserProperty.Beasts.Single(b => b.ID == 1000011).IsLock);
+        Assert.Contains(1000011, UserProperty.BeastBook);
+    }
+
+    [Fact]
+    public void ABeastCarriedIntoALaneSlotFightsAndTheOneBeforeComesBack()
+    {
+        TestGame.StartWorld();
+        UIBeastLaneSlot slot = Lobby.LaneSlot1;
+        Assert.Equal(3, new[] { Lobby.LaneSlot0, slot, Lobby.LaneSlot2 }.Select(s => screen(s)).Distinct().Count());
+        BeastSpirit first = addBeast(1000010);
+        BeastSpirit second = addBeast(1000020);
+
+        carry(first, slot.SlotRect);
+        Assert.Same(first.SelfData, UserProperty.BeastSlots[1]);
+        Assert.False(first.gameObject.activeSelf);
+        Assert.Same(App.Instance.BeastElements.GetLobbyBeastIconSprite(1000010), slot.Icon.sprite);
+        Assert.Equal(1000010, GameHost.BattleBeastGenerator.GenerateBeasts.Single().Status.ID);
+
+        carry(second, slot.SlotRect);
+        Assert.Same(second.SelfData, UserProperty.BeastSlots[1]);
+        Assert.Equal(1000020, GameHost.BattleBeastGenerator.GenerateBeasts.Single().Status.ID);
+        Assert.True(first.gameObject.activeSelf);
+        Engine.Advance(3f);
+        Assert.Equal(ePawnState.Lobby_Idle, first.CurrentState);
+        Assert.InRange(first.transform.position.y, Lobby.LobbyFence.z, Lobby.LobbyFence.w);
+
+        TestGame.StartWorld(freshSave: false);
+        Assert.Equal(1000020, UserProperty.BeastSlots[1].ID);
+        Assert.True(Lobby.LaneSlot1.Icon.gameObject.activeSelf);
+        Assert.Equal(1000010, spirits().Single(s => s.gameObject.activeSelf).SelfData.ID);
+    }
+
+    [Fact]
+    public void ABeastLetGoOnItsTwinMergesButNotOnAnotherIdALockedOneOrTheTopGrade()
+    {
+        TestGame.StartWorld();
+        int top = GameHost.GameDB.BeastDic.Keys.Max();
+        BeastSpirit target = addBeast(1000010);
+        target.transform.position = new Vector2(1f, 1f);
+        target.SelfData.IsLock = true;
+        BeastSpirit twin = addBeast(1000010);
+        carry(addBeast(1000020), target);
+        carry(twin, target);
+        BeastSpirit topTarget = addBeast(top);
+        topTarget.transform.position = new Vector2(-1f, -1f);
+        carry(addBeast(top), topTarget);
+        Assert.Equal(5, UserProperty.Beasts.Count);
+
+        target.SelfData.IsLock = false;
+        twin.transform.position = Vector3.zero;
+        carry(twin, target);
+        Assert.DoesNotContain(UserProperty.Beasts, b => b.ID == 1000010);
+        Assert.Equal(2, UserProperty.Beasts.Count(b => b.ID == 1000020));
+        Assert.Equal(word(1000020), splash());
+        Assert.Equal("4/" + GameHost.GameDB.LobbySpace, Lobby.Ruler.BeastCount.text);
+
+        TestGame.StartWorld(freshSave: false);
+        Assert.Equal(4, UserProperty.Beasts.Count);
+        Assert.Contains(1000020, UserProperty.BeastBook);
+    }
+
+    [Fact]
+    public void APressHeldStillLocksOrUnlocksABeast()
+    {
+        TestGame.StartWorld();
+        BeastSpirit beast = addBeast(1000010);
+        void press(float seconds, float moveX)
+        {
+            Vector2 at = screen(beast);
+            Engine.PointerDown(beast.gameObject, at);
+            Engine.Drag(beast.gameObject, at + new Vector2(moveX, 0f));
+            Engine.Advance(seconds);
+            Engine.PointerUp(beast.gameObject, at);
+            Engine.Step();
+        }
+
+        // Too short, or moved past the threshold (115 px is 0.6 world units): no lock.
+        press(0.5f, 0f);
+        press(1.2f, 115f);
+        Assert.False(beast.SelfData.IsLock);
+        press(1.2f, 0f);
+        Assert.True(beast.SelfData.IsLock);
+        Assert.True(beast.LockIcon.activeSelf);
+
+        TestGame.StartWorld(freshSave: false);
+        beast = spirits().Single();
+        Assert.True(beast.SelfData.IsLock);
+        press(1.2f, 0f);
+        Assert.False(beast.SelfData.IsLock);
+        Assert.False(beast.LockIcon.activeSelf);
     }
 
     [Fact]
