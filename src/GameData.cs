@@ -62,7 +62,8 @@ public class GameData
 
     // Bonuses are fractions added together: a power of 100 with +10% equipment and +5% research
     // is 115.
-    public float GetBeastRawPower(int id) { return this.BeastDic[id].Power; }
+    public float GetBeastRawPower(int id) { return GetBeastRawPower(id, GetBeastLevel(id)); }
+    public float GetBeastRawPower(int id, int level) { return this.BeastDic[id].Power * this.table.BeastLevels[level].PowerRatio; }
     public float GetBeastRawMaxStamina(int id) { return this.BeastDic[id].MaxStamina; }
     public float GetBeastRawMoveSpeed(int id) { return this.BeastDic[id].MoveSpeed; }
     public float GetBeastRawGoldLootChance(int id) { return this.BeastDic[id].GoldLootChance; }
@@ -233,6 +234,18 @@ public class GameData
 
     public int EquipFindAllowAccountLevel { get { return this.table.Values.EquipFindAllowAccountLevel; } }
 
+    // A beast never levelled up is at level 0; each row holds the price of reaching its level.
+    public int GetBeastLevel(int id)
+    {
+        int level;
+        UserProperty.BeastLevel.TryGetValue(id, out level);
+        return level;
+    }
+
+    public bool IsBeastMaxLevel(int id) { return GetBeastLevel(id) >= this.table.BeastLevels.Length - 1; }
+    public double GetBeastLevelUpCost(int id) { return this.table.BeastLevels[GetBeastLevel(id) + 1].Cost; }
+    public int BeastLevelNextStringID { get { return this.table.Values.BeastLevelNext; } }
+
     private static int levelOf(eLobbyStatus type) { return UserProperty.LobbyFuncLevel[type].Value; }
     private static int levelOf(eBattleItem type) { return UserProperty.BattleFuncLevel[type].Value; }
 
@@ -257,6 +270,7 @@ public class GameData
         public CreatorUpgradeDB[] CreatorUpgrade;
         public LobbyStringRow[] LobbyStrings;
         public StageDB[] Stages;
+        public BeastLevelRow[] BeastLevels;
     }
 
     private class ValueRow
@@ -269,6 +283,7 @@ public class GameData
         public float OverClockAutoCreateTime;
         public float OverClockAutoUnionTime;
         public float OverClockWorkTime;
+        public int BeastLevelNext;
     }
 
     private class MutantRow : MutantDB { public int ID; }
@@ -277,5 +292,6 @@ public class GameData
     private class BattleStatusRow { public eBattleStatus Type; public float Value; }
     private class InventionRow { public eInvent Type; public float[] Factors; }
     private class CoolTimeRow { public eCoolTime Type; public float Seconds; }
+    private class BeastLevelRow { public double Cost; public float PowerRatio; }
     private class LobbyStringRow { public eLobbyStatus Type; public int Name; public int Descript; public int Next; public int ValueName; public int ValueUnit; }
 }

@@ -4,11 +4,14 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Sits on a level-up button: pressing it starts OnHoldButton, which runs while IsButtonHold
-/// stays true; releasing or leaving the button ends the hold.
+/// Sits on a level-up button: a press that lasts the hold time starts OnHoldButton, which runs
+/// while IsButtonHold stays true; releasing or leaving the button ends the hold.
 /// </summary>
 public class UILevelUPButtonEventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 {
+    // A shorter press is a tap, which the button's own click answers alone.
+    private const float HOLD_TIME = 0.5f;
+
     public Button LevelUPButton;
 
     public bool IsButtonHold { get; set; }
@@ -17,7 +20,7 @@ public class UILevelUPButtonEventTrigger : MonoBehaviour, IPointerDownHandler, I
     {
         IsButtonHold = true;
         StopAllCoroutines();
-        StartCoroutine(OnHoldButton());
+        StartCoroutine(holdAfterHoldTime());
     }
 
     // The hold stops at once: a click still due after release would add to the button's own.
@@ -36,5 +39,11 @@ public class UILevelUPButtonEventTrigger : MonoBehaviour, IPointerDownHandler, I
     public virtual IEnumerator OnHoldButton()
     {
         yield return null;
+    }
+
+    private IEnumerator holdAfterHoldTime()
+    {
+        yield return new WaitForSecondsRealtime(HOLD_TIME);
+        yield return OnHoldButton();
     }
 }

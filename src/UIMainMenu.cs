@@ -47,9 +47,13 @@ public class UIMainMenu : MonoBehaviour
             item.InitializeButton();
             item.ReloadInfo();
 
-            UIBeastLevelUPEventTrigger hold = item.LevelUp.gameObject.AddComponent<UIBeastLevelUPEventTrigger>();
-            hold.LevelUPButton = item.LevelUp;
-            hold.IsAccelType = true;
+            // One overclock a press: its button gets no hold repeat.
+            if (type != eLobbyStatus.OverClock)
+            {
+                UIBeastLevelUPEventTrigger hold = item.LevelUp.gameObject.AddComponent<UIBeastLevelUPEventTrigger>();
+                hold.LevelUPButton = item.LevelUp;
+                hold.IsAccelType = true;
+            }
             createItems.Add(item);
         }
 

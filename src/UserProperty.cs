@@ -23,6 +23,7 @@ public static class UserProperty
     public static Dictionary<eBattleItem, IntEnc> BattleFuncLevel = makeLevels<eBattleItem>();
     public static Dictionary<eInvent, IntEnc> InventLevel = makeLevels<eInvent>();
     public static Dictionary<eStat, IntEnc> EquipLevel = makeLevels<eStat>();
+    public static Dictionary<int, int> BeastLevel = new Dictionary<int, int>();
 
     public static List<BeastData> Beasts = new List<BeastData>();
     public static Dictionary<int, BeastData> BeastSlots = new Dictionary<int, BeastData>();
@@ -205,6 +206,7 @@ public static class UserProperty
         state.BattleFuncLevel = captureLevels(BattleFuncLevel);
         state.InventLevel = captureLevels(InventLevel);
         state.EquipLevel = captureLevels(EquipLevel);
+        state.BeastLevel = new Dictionary<int, int>(BeastLevel);
         foreach (BeastData data in Beasts)
             state.Beasts.Add(new SavedBeast(data, -1));
         foreach (KeyValuePair<int, BeastData> slot in BeastSlots)
@@ -247,6 +249,9 @@ public static class UserProperty
         applyLevels(BattleFuncLevel, state.BattleFuncLevel);
         applyLevels(InventLevel, state.InventLevel);
         applyLevels(EquipLevel, state.EquipLevel);
+        BeastLevel.Clear();
+        foreach (KeyValuePair<int, int> level in state.BeastLevel)
+            BeastLevel.Add(level.Key, level.Value);
 
         // A beast in a slot or in the escape queue is the same one the lobby holds when its serial
         // matches.
@@ -299,6 +304,7 @@ public static class UserProperty
         public int[] BattleFuncLevel;
         public int[] InventLevel;
         public int[] EquipLevel;
+        public Dictionary<int, int> BeastLevel = new Dictionary<int, int>();
         public List<SavedBeast> Beasts = new List<SavedBeast>();
         public List<SavedBeast> BeastSlots = new List<SavedBeast>();
         public List<SavedBeast> BeastEscQueue = new List<SavedBeast>();

@@ -195,7 +195,8 @@ public class LobbyWindowTests
         int clicks = 0;
         hold.LevelUPButton.onClick.AddListener(() => clicks++);
         Engine.PointerDown(hold.gameObject, screen(hold));
-        for (int i = 0; i < frames; i++)
+        // The repeat starts once the press has lasted the hold time, 15 frames.
+        for (int i = 0; i < 15 + frames; i++)
         {
             Engine.Step();
         }
@@ -211,16 +212,71 @@ public class LobbyWindowTests
         TestGame.StartWorld();
         UserProperty.Candy.Value = 10000;
         UIBeastLevelUPEventTrigger accel = item(eLobbyStatus.Space).LevelUp.GetComponent<UIBeastLevelUPEventTrigger>();
-        // Every 20 frames, then every 18: frames 1, 21, 39, 57.
+        // Every 20 frames, then every 18: frames 1, 21, 39, 57 of the repeat.
         Assert.Equal(3, clicksWhileHeld(accel, 41));
         Assert.Equal(3, UserProperty.LobbyFuncLevel[eLobbyStatus.Space].Value);
         Assert.Equal(10000 - 100 - 200 - 400, UserProperty.Candy.Value);
 
         tap(Lobby.MainMenu.Beast.Button);
         UIBeastLevelUPEventTrigger plain = GameHost.LobbyRuler.LevelBeast.ItemDic[1000010].LevelUp.GetComponent<UIBeastLevelUPEventTrigger>();
-        // Every 2 frames, then every frame after 115 clicks.
+        // Every 2 frames, then every frame after 115 clicks; without gold the clicks buy nothing.
+        plain.LevelUPButton.enabled = true;
         Assert.Equal(5, clicksWhileHeld(plain, 10));
         Assert.Equal(115 + 11, clicksWhileHeld(plain, 229 + 11));
+    }
+
+    static void press(Component c, float seconds)
+    {
+        Engine.PointerDown(c.gameObject, screen(c));
+        Engine.Advance(seconds);
+        Engine.PointerUp(c.gameObject, screen(c));
+        Engine.Click(c.gameObject, screen(c));
+        Engine.Step();
+    }
+
+    [Fact]
+    public void APressShorterThanTheHoldTimeBuysOneLevelAndOverclockOneAPress()
+    {
+        TestGame.StartWorld();
+        UserProperty.Candy.Value = 10000;
+        press(item(eLobbyStatus.Space).LevelUp, 0.4f);
+        Assert.Equal(1, UserProperty.LobbyFuncLevel[eLobbyStatus.Space].Value);
+
+        press(item(eLobbyStatus.OverClock).LevelUp, 2f);
+        Assert.Equal(1, UserProperty.OverClockExecuteCount.Value);
+        Assert.Equal(10000 - 100 - 100, UserProperty.Candy.Value);
+    }
+
+    [Fact]
+    public void ABeastLevelIsBoughtWithGoldRaisesItsPowerAndIsSaved()
+    {
+        TestGame.StartWorld();
+        tap(Lobby.MainMenu.Beast.Button);
+        UILevelBeastItem beast = GameHost.LobbyRuler.LevelBeast.ItemDic[1000010];
+        float power = GameHost.GameDB.GetBeastPower(1000010);
+        Assert.Equal("Beast No.1", beast.ItemName.GetComponent<Text>().text);
+        Assert.Equal("+1 power", beast.Next.GetComponent<Text>().text);
+        Assert.Equal("100", beast.Cost.text);
+
+        // Without the gold the button is refused, in the disable colour.
+        Assert.False(beast.LevelUp.enabled);
+        Assert.Equal(GameHost.Bind.BaseDisableColor, beast.LevelUp.image.color);
+        UserProperty.Gold.Value = 150;
+        Assert.True(beast.LevelUp.enabled);
+        tap(beast.LevelUp);
+        Assert.Equal(50, UserProperty.Gold.Value);
+        Assert.Equal("1", beast.Level.text);
+        Assert.Equal("200", beast.Cost.text);
+        Assert.False(beast.LevelUp.enabled);
+        Assert.Equal(power * 1.1f, GameHost.GameDB.GetBeastPower(1000010), 3);
+
+        TestGame.StartWorld(freshSave: false);
+        beast = GameHost.LobbyRuler.LevelBeast.ItemDic[1000010];
+        Assert.Equal("1", beast.Level.text);
+        UserProperty.BeastLevel[1000010] = 5;
+        UserProperty.Gold.Value = 100000;
+        Assert.True(beast.MaxLevelMask.activeSelf);
+        Assert.False(beast.LevelUp.enabled);
     }
 
     [Fact]
