@@ -10,6 +10,7 @@ public static class Program
 {
     // The pointer stays where the last line left it, as a finger does between down, drag and up.
     static GameObject dragging;
+    static GameObject pressed;
     static Vector2 pointer;
 
     public static int Main()
@@ -68,13 +69,17 @@ public static class Program
                 break;
             case "down":
                 pointer = point;
+                pressed = target;
                 Engine.PointerDown(target, point);
                 break;
             case "up":
                 Engine.PointerUp(target, pointer);
                 if (dragging == target)
                     Engine.EndDrag(target, pointer);
+                else if (pressed == target)
+                    Engine.Click(target, pointer);
                 dragging = null;
+                pressed = null;
                 break;
             case "drag":
                 pointer = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
