@@ -36,7 +36,9 @@ public class ADServiceRewardVideo
         if (!this.bridge.IsLoaded())
         {
             onComplete(ADServiceComponent.eRewardVideoResult.NOT_LOADED);
-            App.Instance.ADs.PreorderRewardVideo(0.1f);
+            // Offline, ADService already retries until the network is back.
+            if (PhoneInfo.IsEnableNetwork)
+                App.Instance.ADs.PreorderRewardVideo(0.1f);
             yield break;
         }
 

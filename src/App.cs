@@ -61,6 +61,9 @@ public class App : MonoBehaviour
         this.IsAgreedKR = !korean || PhoneInfo.IsKRAgreementAccepted;
         this.AgreementEU.gameObject.SetActive(!this.IsAgreedEU);
         this.AgreementKR.gameObject.SetActive(!this.IsAgreedKR);
+        // The scene's layout: the Korean agree button is faded while it cannot be pressed.
+        this.AgreementKR.OkayColor = Color.white;
+        this.AgreementKR.DisableColor = new Color(1f, 1f, 1f, 0.5f);
         new TitlePage_Mobile(this);
     }
 

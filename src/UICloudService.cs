@@ -45,6 +45,7 @@ public class UICloudService : MonoBehaviour
                 {
                     App.UI.ShowOneButtonPopup(App.Lang.Word(82000921), App.Lang.Word(82000922), App.Lang.Word(10), () =>
                     {
+                        App.RequestWaitBackkey -= 1;
                         App.RequestResumeGame();
                     }, false, 165, 105);
                     // Only the success path touches the back-key counter and drops the blocker
@@ -201,9 +202,11 @@ public class UICloudService : MonoBehaviour
                 yield return new WaitForSecondsRealtime(0.5f);
                 FullStringFromCloud = cloudDate;
 
-                // On this path the blocker is not dismissed and game is not resumed here;
-                // LoadUserPropertyFromCloud is left to finish the flow.
+                // LoadUserPropertyFromCloud dismisses the blocker and resumes the game; the world
+                // is then built anew on the restored state, as a fresh start on it would be.
                 UserProperty.LoadUserPropertyFromCloud(FullStringFromCloud);
+                Destroy(GameHost.Bind.gameObject);
+                new WorldPage(App);
             }
         }
         else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
@@ -21,7 +22,7 @@ public class UIController : MonoBehaviour
 
     // Popups asked for while one is open wait their turn; the first one is on screen.
     private Queue<UIWindowInfo> popups = new Queue<UIWindowInfo>();
-    private Coroutine splashTimer;
+    private Queue<string> splashes = new Queue<string>();
 
     // Only the black-out screen shows from the start; the rest waits until it is asked for.
     void Awake()
@@ -32,8 +33,6 @@ public class UIController : MonoBehaviour
         this.ExitWindow.gameObject.SetActive(false);
 
         this.ExitWindow.Yes.onClick.AddListener(() => Application.Quit());
-        // The cancel that ShowGameExitWindow pushed is on top of the back-key stack.
-        this.ExitWindow.No.onClick.AddListener(() => App.Instance.BackKeyExecute.Pop()());
     }
 
     public void SetUIRatio()
@@ -81,13 +80,12 @@ public class UIController : MonoBehaviour
         this.ShowPopupWindow(info);
     }
 
+    // Splashes asked for while one shows wait their turn.
     public void ShowSplash(string message)
     {
-        this.Splash.text = message;
-        this.Splash.gameObject.SetActive(true);
-        if (this.splashTimer != null)
-            StopCoroutine(this.splashTimer);
-        this.splashTimer = StartCoroutine(this.hideSplash());
+        this.splashes.Enqueue(message);
+        if (this.splashes.Count == 1)
+            StartCoroutine(this.showSplashes());
     }
 
     public void CallBlocker(bool useIndicator)
@@ -105,10 +103,18 @@ public class UIController : MonoBehaviour
     /// </summary>
     public void ShowGameExitWindow(Action onCancel)
     {
-        App.Instance.BackKeyExecute.Push(() =>
+        Action cancel = () =>
         {
             this.ExitWindow.gameObject.SetActive(false);
             onCancel();
+        };
+        App.Instance.BackKeyExecute.Push(cancel);
+        this.ExitWindow.No.onClick.RemoveAllListeners();
+        this.ExitWindow.No.onClick.AddListener(() =>
+        {
+            // Handlers pushed after the window opened stay where they are.
+            App.Instance.BackKeyExecute = new Stack<Action>(App.Instance.BackKeyExecute.Where(a => a != cancel).Reverse());
+            cancel();
         });
         this.ExitWindow.gameObject.SetActive(true);
     }
@@ -152,9 +158,15 @@ public class UIController : MonoBehaviour
         action();
     }
 
-    private IEnumerator hideSplash()
+    private IEnumerator showSplashes()
     {
-        yield return new WaitForSecondsRealtime(splashTime);
+        while (this.splashes.Count > 0)
+        {
+            this.Splash.text = this.splashes.Peek();
+            this.Splash.gameObject.SetActive(true);
+            yield return new WaitForSecondsRealtime(splashTime);
+            this.splashes.Dequeue();
+        }
         this.Splash.gameObject.SetActive(false);
     }
 

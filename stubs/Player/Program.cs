@@ -23,7 +23,10 @@ public static class Program
             if (words.Length == 0)
                 continue;
             if (words[0] == "quit")
+            {
+                Application.Quit();
                 break;
+            }
             run(words);
             Engine.Step();
         }

@@ -24,7 +24,6 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
         NoProductsAvailable
     }
 

@@ -1,5 +1,7 @@
-// Stands in for Unity IAP's store (UnityPurchasing and its controller): every purchase is answered unpaid unless a test sets StandInStore.PayNext.
+// Stands in for Unity IAP's store (UnityPurchasing and its controller): prices from the project's IAP catalog, as Unity IAP's fake
+// store takes them; every purchase is answered unpaid unless a test sets StandInStore.PayNext.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UniRx;
@@ -9,8 +11,6 @@ namespace UnityEngine.Purchasing
     // Stand-in only: nothing in the game may set it; a test does, to have one purchase paid.
     public static class StandInStore
     {
-        public const string PriceText = "$0.99";
-
         // The next purchase started is paid (ProcessPurchase) and clears this; every other one is
         // answered OnPurchaseFailed(UserCancelled).
         public static bool PayNext;
@@ -20,20 +20,39 @@ namespace UnityEngine.Purchasing
     {
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            var definitions = builder.Definitions.ToArray();
-            MainThreadDispatcher.NextFrame(() =>
+            MainThreadDispatcher.Run(initialize(listener, builder.Definitions.ToArray()));
+        }
+
+        // Offline, the store waits for the network rather than failing, as Unity IAP does.
+        static IEnumerator initialize(IStoreListener listener, ProductDefinition[] definitions)
+        {
+            do
             {
-                if (Application.internetReachability == NetworkReachability.NotReachable || definitions.Length == 0)
-                {
-                    var reason = definitions.Length == 0 ? InitializationFailureReason.NoProductsAvailable : InitializationFailureReason.PurchasingUnavailable;
-                    Console.WriteLine("store: initialise failed (" + reason + ")");
-                    listener.OnInitializeFailed(reason);
-                    return;
-                }
-                var controller = new StoreController(listener, definitions);
-                Console.WriteLine("store: initialised, " + definitions.Length + " products");
-                listener.OnInitialized(controller, controller);
-            });
+                yield return null;
+            }
+            while (Application.internetReachability == NetworkReachability.NotReachable);
+            if (definitions.Length == 0)
+            {
+                Console.WriteLine("store: initialise failed (" + InitializationFailureReason.NoProductsAvailable + ")");
+                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
+                yield break;
+            }
+            var controller = new StoreController(listener, definitions);
+            Console.WriteLine("store: initialised, " + definitions.Length + " products");
+            listener.OnInitialized(controller, controller);
+        }
+    }
+
+    [Serializable]
+    internal class ProductCatalog
+    {
+        public CatalogItem[] products;
+
+        [Serializable]
+        internal class CatalogItem
+        {
+            public string id;
+            public string price;
         }
     }
 
@@ -49,8 +68,12 @@ namespace UnityEngine.Purchasing
         public StoreController(IStoreListener listener, ProductDefinition[] definitions)
         {
             this.listener = listener;
+            var catalog = JsonUtility.FromJson<ProductCatalog>(Resources.Load<TextAsset>("IAPProductCatalog").text);
             this.products = new ProductCollection(definitions.Select(definition =>
-                new Product(definition, new ProductMetadata(StandInStore.PriceText, definition.id), true)).ToArray());
+            {
+                var item = Array.Find(catalog.products, i => i.id == definition.id);
+                return new Product(definition, new ProductMetadata(item?.price ?? "", definition.id), item != null);
+            }).ToArray());
         }
 
         public void InitiatePurchase(string productId)

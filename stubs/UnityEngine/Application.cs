@@ -56,6 +56,8 @@ namespace UnityEngine
         public static void Quit()
         {
             Console.WriteLine("quit");
+            // A phone's app goes to the background before it ends.
+            Engine.ApplicationPause(true);
             Engine.SendAll("OnApplicationQuit", null, false);
             Engine.Quitted = true;
         }

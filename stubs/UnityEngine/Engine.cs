@@ -205,7 +205,8 @@ namespace UnityEngine
             if (mb.destroyed || mb.go.isAsset)
                 return;
             bool active = mb.go.activeInHierarchy;
-            if (active && !mb.awoken)
+            bool woke = active && !mb.awoken;
+            if (woke)
             {
                 mb.awoken = true;
                 Messages.Call(mb, "Awake");
@@ -224,6 +225,9 @@ namespace UnityEngine
                 mb.enabledState = false;
                 Messages.Call(mb, "OnDisable");
             }
+            // As Unity does at start, each script is told the app runs.
+            if (woke && !mb.destroyed)
+                Messages.Call(mb, "OnApplicationPause", false, true);
         }
 
         internal static RectTransform UseRectTransform(GameObject go)

@@ -89,6 +89,9 @@ public class AdsTests : IDisposable
         Assert.False(RewardBasedVideoAd.Instance.IsLoaded());
         Engine.Advance(1f);
         Assert.True(RewardBasedVideoAd.Instance.IsLoaded());
+        // One retry path: the video loads once.
+        Engine.Advance(6f);
+        Assert.Single(lines("ad: rewarded video loaded"));
     }
 
     [Fact]

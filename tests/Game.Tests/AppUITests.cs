@@ -130,8 +130,10 @@ public class AppUITests : IDisposable
 
         tap(kr.CheckToggleB);
         Assert.False(kr.AgreeFinal.enabled);
+        Assert.Equal(0.5f, kr.AgreeFinal.image.color.a);
         tap(kr.CheckToggleA);
         Assert.True(kr.AgreeFinal.enabled);
+        Assert.Equal(1f, kr.AgreeFinal.image.color.a);
         tap(kr.AgreeFinal);
         Assert.True(app.IsAgreedKR);
         Assert.True(PhoneInfo.IsKRAgreementAccepted);
@@ -142,9 +144,15 @@ public class AppUITests : IDisposable
     }
 
     [Fact]
-    public void ExitWindowYesQuits()
+    public void ExitWindowNoClosesItAloneAndYesQuits()
     {
         App app = startAccepted();
+        app.UI.ShowGameExitWindow(() => { });
+        app.BackKeyExecute.Push(() => { });
+        tap(app.UI.ExitWindow.No);
+        Assert.False(app.UI.ExitWindow.gameObject.activeSelf);
+        Assert.Single(app.BackKeyExecute);
+
         app.UI.ShowGameExitWindow(() => { });
         tap(app.UI.ExitWindow.Yes);
         Assert.True(Engine.Quitted);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
@@ -38,6 +39,7 @@ public class CloudTests : IDisposable
         UserProperty.Gold.Value = 1234;
         UserProperty.Candy.Value = 56;
         UserProperty.MaxClearStage.Value = 7;
+        UserProperty.AddBeast(1000020);
         int beasts = UserProperty.Beasts.Count;
 
         options.ShowPopupFirstCloudUpload();
@@ -47,6 +49,7 @@ public class CloudTests : IDisposable
         Assert.Equal(app.Lang.Word(82000921), app.UI.PopupWindow.Title.text);
         confirm(1);
         Assert.False(app.IsPaused);
+        Assert.Equal(0, app.RequestWaitBackkey);
 
         UserProperty.Gold.Value = 1;
         UserProperty.Candy.Value = 2;
@@ -64,6 +67,8 @@ public class CloudTests : IDisposable
         Assert.Equal(7, UserProperty.MaxClearStage.Value);
         Assert.Equal(beasts, UserProperty.Beasts.Count);
         Assert.False(app.IsPaused);
+        // The lobby is built anew on the restored beasts.
+        Assert.Equal(UserProperty.Beasts, GameHost.LobbyRuler.GetComponentsInChildren<BeastSpirit>(true).Select(b => b.SelfData));
 
         TestGame.Start(freshSave: false);
         Assert.Equal(1234, UserProperty.Gold.Value);

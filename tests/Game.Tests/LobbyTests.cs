@@ -107,6 +107,8 @@ public class LobbyTests
             addBeast(1000010);
         int count = spirits().Length;
         tap(creator);
+        Assert.Equal(word(51300010), splash());
+        Engine.Advance(2f);
         Assert.Equal(word(50609112), splash());
         Assert.Equal(1, UserProperty.CreatorStack.Value);
         Assert.Equal(count, spirits().Length);
@@ -114,8 +116,11 @@ public class LobbyTests
         UserProperty.LobbyFuncLevel[eLobbyStatus.Space].Value = 3;
         while (GameHost.GameDB.HasEmptyRoomLobby)
             addBeast(1000010);
+        Engine.Advance(2f);
         tap(creator);
         Assert.Equal(word(51300010), splash());
+        Engine.Advance(2f);
+        Assert.Null(splash());
         Assert.Equal(1, UserProperty.CreatorStack.Value);
     }
 
@@ -231,6 +236,7 @@ public class LobbyTests
         // A second beast while the change runs is refused.
         BeastSpirit other = addBeast(1000020);
         carry(other, machine.MachineRect);
+        Engine.Advance(2f);
         Assert.Equal(word(50799998), splash());
 
         Engine.Advance(10f);

@@ -60,8 +60,8 @@ public class PlayerStateTests
         UserProperty.PurchasedPackages.Add("com.wbw.pack.onetime.first");
         UserProperty.Tutorial = 2000;
 
-        // Going to the background is the last the game hears of the player.
-        Engine.ApplicationPause(true);
+        // The app goes to the background as it ends.
+        Application.Quit();
         TestGame.Start(freshSave: false);
 
         Assert.Equal(7, UserProperty.Candy.Property[ePropertyCode.PAID].Value);
@@ -141,11 +141,11 @@ public class PlayerStateTests
         int end = saved.IndexOfAny(new[] { ',', '}' }, at);
         PlayerPrefs.SetString("UserProperty", saved.Substring(0, at) + ticks + saved.Substring(end));
         TestGame.Start(freshSave: false);
+        Assert.Equal(0, UserProperty.CreatorStack.Value);
 
-        UserProperty.AddBeastStackForSleepTime();
-        Assert.Equal(3, UserProperty.CreatorStack.Value);
-        UserProperty.AddBeastStackForSleepTime();
-        Assert.Equal(3, UserProperty.CreatorStack.Value);
+        // The creator is told the app runs as the world loads; its first pass adds one more.
+        TestGame.StartWorld(freshSave: false);
+        Assert.Equal(4, UserProperty.CreatorStack.Value);
     }
 
     [Fact]

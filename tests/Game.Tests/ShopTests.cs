@@ -37,7 +37,8 @@ public class ShopTests
 
         Assert.True(emphasised(part.ItemDic[Grow1]));
         Assert.False(part.ItemDic[Grow2].gameObject.activeSelf);
-        Assert.Equal(StandInStore.PriceText, part.ItemDic[Pack].Cost.text);
+        Assert.Equal("₩5,000", part.ItemDic[Pack].Cost.text);
+        Assert.Equal("₩10,000", part.ItemDic[Grow1].Cost.text);
         // The cheaper candy takes the book's left page.
         UIShopIAPPartItem cheap = part.ItemDic["com.wbw.candy.price1200"];
         Assert.Equal(cheap.transform.parent.GetComponent<UIShopBookTypeElement>().ItemLeft, cheap);
@@ -50,6 +51,18 @@ public class ShopTests
         Assert.Equal(app.Lang.Word(50790010), app.UI.PopupWindow.Title.text);
         Assert.False(part.ItemDic[Grow1].gameObject.activeSelf);
         Assert.True(emphasised(part.ItemDic[Grow2]));
+    }
+
+    [Fact]
+    public void OfflineTheStoreWaitsForTheNetwork()
+    {
+        CloudTests.Offline(true);
+        app = TestGame.StartWorld();
+        bool waited = app.IAPSystem.PriceDic.Count == 0;
+        CloudTests.Offline(false);
+        Engine.Advance(0.1f);
+        Assert.True(waited);
+        Assert.Equal("₩1,200", openIAPShop().ItemDic["com.wbw.candy.price1200"].Cost.text);
     }
 
     [Fact]
