@@ -43,13 +43,14 @@ namespace UnityEngine.Purchasing
         }
     }
 
+    // The project's IAP catalog (Resources/IAPProductCatalog): each product with its store price.
     [Serializable]
-    internal class ProductCatalog
+    public class ProductCatalog
     {
         public CatalogItem[] products;
 
         [Serializable]
-        internal class CatalogItem
+        public class CatalogItem
         {
             public string id;
             public string price;
