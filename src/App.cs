@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UniRx;
 using Allanex.Service;
 
 /// <summary>
@@ -38,6 +39,8 @@ public class App : MonoBehaviour
     // and while a consent window is open it handles the key itself.
     public Stack<Action> BackKeyExecute = new Stack<Action>();
     public int RequestWaitBackkey { get; set; }
+
+    private SceneAsset<Ending> endingAsset = new SceneAsset<Ending>("Scene_Ending");
 
     void Awake()
     {
@@ -99,10 +102,22 @@ public class App : MonoBehaviour
         Time.timeScale = 1;
     }
 
+    // The ending plays over the paused world on unscaled time.
+    public void PlayEnding()
+    {
+        RequestPauseGame();
+        this.endingAsset.GetLoadObservable().DoOnCompleted(() =>
+        {
+            this.endingAsset.Bind.Initialize();
+            this.endingAsset.Bind.PlayNextScene();
+        }).Subscribe();
+    }
+
     public void FinishEnding()
     {
-        Destroy(FindObjectOfType<Ending>().gameObject);
-        new WorldPage(this);
+        this.endingAsset.GetUnloadObservable().Subscribe();
+        RequestResumeGame();
+        GameHost.Bind.Battle.StageSelector.CheckMovableStage();
     }
 
     /// <summary>

@@ -185,7 +185,9 @@ namespace UnityEngine
     {
         const int MaxDepth = 6;
 
-        internal static Object Build(Type type, string name)
+        // layout: a scene's file under Resources, naming for array fields of its root component the
+        // component type of each element, which is made as a blank child object in that order.
+        internal static Object Build(Type type, string name, string layout = null)
         {
             bool was = Engine.BuildingAsset;
             Engine.BuildingAsset = true;
@@ -199,6 +201,8 @@ namespace UnityEngine
                     var c = AddBlank(go, type);
                     if (c != null)
                         Fill(c, go, new HashSet<Type> { type }, 1);
+                    if (c != null && layout != null)
+                        Lay(c, layout);
                     return c;
                 }
                 return BlankAsset(type, name, null, new HashSet<Type> { type }, 1);
@@ -206,6 +210,21 @@ namespace UnityEngine
             finally
             {
                 Engine.BuildingAsset = was;
+            }
+        }
+
+        static void Lay(Component root, string layout)
+        {
+            foreach (var field in System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string[]>>(layout))
+            {
+                var f = root.GetType().GetField(field.Key);
+                var items = Array.CreateInstance(f.FieldType.GetElementType(), field.Value.Length);
+                for (int i = 0; i < items.Length; i++)
+                {
+                    var t = root.GetType().Assembly.GetType(field.Value[i]);
+                    items.SetValue(Blank(t, t.Name, root.gameObject, new HashSet<Type> { root.GetType() }, 1), i);
+                }
+                f.SetValue(root, items);
             }
         }
 

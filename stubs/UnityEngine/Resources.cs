@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Resources and asset types: files under Resources load as TextAsset, anything else as a blank placeholder.
+// Stand-in for the Unity engine's Resources and asset types: files under Resources load as TextAsset, a scene's file lays out its placeholder, anything else loads as a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -86,7 +86,7 @@ namespace UnityEngine
             else if (type == typeof(TextAsset))
                 result = null;
             else
-                result = Placeholders.Build(type, name);
+                result = Placeholders.Build(type, name, file == null ? null : File.ReadAllText(file));
             cache[(path, type)] = result;
             return result;
         }

@@ -116,21 +116,13 @@ public class AdsTests : IDisposable
     [Fact]
     public void EndingPlaysItsCutsAndReturnsToTheWorld()
     {
-        start();
-        Ending ending = Engine.LoadSceneObject<Ending>("Scene_Ending");
-        EndingCut04 switchCut = Engine.LoadSceneObject<EndingCut04>("Cut04");
-        ending.Cuts = new EndingCut[]
-        {
-            Engine.LoadSceneObject<EndingCut01>("Cut01"), Engine.LoadSceneObject<EndingCut02>("Cut02"),
-            Engine.LoadSceneObject<EndingCut03>("Cut03"), switchCut,
-            Engine.LoadSceneObject<EndingCut05>("Cut05"), Engine.LoadSceneObject<EndingCut06>("Cut06"),
-        };
-        // The ending runs on unscaled time.
-        Time.timeScale = 0f;
+        app = TestGame.StartWorld();
+        Console.SetOut(output);
+        Scene_World world = GameHost.Bind;
 
-        ending.Initialize();
-        ending.PlayNextScene();
+        app.PlayEnding();
         Engine.Advance(40f);
+        EndingCut04 switchCut = UnityEngine.Object.FindObjectOfType<EndingCut04>();
         Assert.True(switchCut.BeastCreator.enabled);
         Engine.Click(switchCut.BeastCreator.gameObject, Vector2.zero);
 
@@ -141,8 +133,11 @@ public class AdsTests : IDisposable
         Assert.Equal(1, UserProperty.ClearAllStage);
 
         Engine.Advance(4f);
-        Assert.True(ending == null);
-        Assert.IsType<WorldPage>(app.CurrentPage);
+        Assert.True(UnityEngine.Object.FindObjectOfType<Ending>() == null);
+        Assert.Same(world, UnityEngine.Object.FindObjectOfType<Scene_World>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Scene_World>());
+        Assert.True(world.Battle.StageSelector.m_kRootForwardObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal("01_BossDead BGM_02 02_SwitchOff 03_SwitchBeep 04_SwitchMove 05_SwitchCharging 06_SwitchChargingFinish 07_SwitchClick 08_RobotPunch BGM_05",
             string.Join(" ", lines("sound: Ending_")).Replace("sound: Ending_", ""));
     }
