@@ -31,7 +31,7 @@ public class BattleBeastGenerator
             beast.transform.position = new Vector3(-slot.Key * BEAST_GAP_X, groundY, 0f);
             beast.transform.localScale = scaler.FindBeastScale(data.ID, data.Role);
             beast.StaminaGauge.transform.localScale = scaler.FindBeastGaugeScale(data.ID, data.Role);
-            beast.Initialize(data);
+            beast.Initialize(data, slot.Key);
             // Beasts joining while an affect is on get it too.
             InGameAffect.Instance.ApplyAffect(beast);
             GenerateBeasts.Add(beast);
@@ -49,11 +49,11 @@ public class BattleBeastGenerator
         }
 
         /// <summary>
-        /// Null when no beast stands in the range.
+        /// Null when no beast stands on the lane in the range.
         /// </summary>
         public List<Beast> FindBeastsInRange(float startX, float endX)
         {
-            var found = beasts.FindAll(beast => startX <= beast.transform.position.x && beast.transform.position.x <= endX);
+            var found = beasts.FindAll(beast => !beast.PlayStatus.IsStandBy && startX <= beast.transform.position.x && beast.transform.position.x <= endX);
             return found.Count > 0 ? found : null;
         }
 

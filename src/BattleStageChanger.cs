@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Moves the battle to another stage and runs the time attacks on each change; while one records,
-/// the HUD clock follows it.
+/// Moves the battle to another stage, by a jump or when every wreck is down, and runs the time
+/// attacks on each change; while one records, the HUD clock follows it.
 /// </summary>
 public class BattleStageChanger : MonoBehaviour
 {
@@ -27,6 +27,17 @@ public class BattleStageChanger : MonoBehaviour
             if (timeAttack.IsRecording)
                 GameHost.Bind.Battle.TimeAttack.SetTimeAttackElapsedText(Time.unscaledTime, timeAttack.ElapsedSeconds);
         }
+        if (GameHost.BattleWreckGenerator.IsAllDeathState())
+            GameHost.ClearStage();
+    }
+
+    /// <summary>
+    /// A cleared stage moves on without a jump, so a time attack reaching its finish stage ends.
+    /// </summary>
+    public void CheckStageClear(long stage)
+    {
+        foreach (var timeAttack in timeAttacks)
+            timeAttack.CheckStage(stage, false, GameHost.Bind.Battle.TimeAttack);
     }
 
     public void CheckStageChange(eBattleStageState state)

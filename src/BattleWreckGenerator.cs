@@ -19,6 +19,8 @@ public class BattleWreckGenerator
             status.HP = unit.HP;
             status.Def = unit.Def;
             status.CrackTotalGold = unit.Gold;
+            status.RemainGold = unit.Gold;
+            status.GoldPerDamage = (double)unit.Gold / unit.HP;
             status.Power = unit.Power;
 
             var spawnUnit = SpawnUnit.Create(unit, parent);

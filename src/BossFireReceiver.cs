@@ -11,6 +11,8 @@ public class BossFireReceiver : MonoBehaviour
     private const float SHOT_FORCE = 20f;
     // Wide enough to reach the biggest beast's centre (scale 12.5) from the edge of its body.
     private const float SHOT_AFFECT_RANGE = 14f;
+    // The homing missile flies while above its target, so it starts over the boss.
+    private const float MISSILE_LAUNCH_HEIGHT = 5f;
 
     private Dictionary<eProjectileType, ProjectilePool> pools = new Dictionary<eProjectileType, ProjectilePool>();
 
@@ -34,7 +36,7 @@ public class BossFireReceiver : MonoBehaviour
         var spawn = GetComponentInChildren<BossGeneralFireSpawn>();
         if (spawn == null || spawn.BindLauncherFireSpawns.Count == 0)
         {
-            fire(eProjectileType.BossHomingMissile, transform.position);
+            fire(eProjectileType.BossHomingMissile, transform.position + Vector3.up * MISSILE_LAUNCH_HEIGHT);
             return;
         }
         foreach (var point in spawn.BindLauncherFireSpawns)

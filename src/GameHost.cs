@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using UniRx;
+using UniRx.Triggers;
 using UnityEngine;
 
 /// <summary>
@@ -23,6 +26,7 @@ public static class GameHost
     public static WreckDamagedFXPool WreckDamagedByRockTypePool;
 
     private static GameObject stageRoot;
+    private static Dictionary<BeastData, UILaneESCElement> escIcons = new Dictionary<BeastData, UILaneESCElement>();
 
     public static BattleLaneHandler BattleLaneHandler { get { return Bind.Battle.LaneHandler; } }
 
@@ -38,7 +42,27 @@ public static class GameHost
         UIStageSelector selector = battle.StageSelector;
         selector.m_kForwardButton.transform.SetParent(selector.m_kRootForwardObject.transform, false);
         selector.Initialize();
+
+        escIcons.Clear();
+        foreach (BeastData escaped in UserProperty.BeastEscQueue)
+            escIcons.Add(escaped, Bind.Lobby.LaneESCPool.Pop(escaped.ID));
+        battle.UpdateAsObservable().Subscribe(_ => recoverEscapedBeasts());
         SetupStage();
+    }
+
+    /// <summary>
+    /// Every wreck of the stage is down: the stage counts as cleared and the next one is set up.
+    /// </summary>
+    public static void ClearStage()
+    {
+        long next = UserProperty.CurrentStage.Value + 1;
+        UserProperty.MaxClearStage.Value = System.Math.Max(UserProperty.MaxClearStage.Value, next - 1);
+        UserProperty.CurrentStage.Value = next;
+        StageChanger.CheckStageClear(next);
+        foreach (ProjectilePool pool in Bind.Battle.GetComponentsInChildren<ProjectilePool>())
+            pool.ForcePushWholeProjectile();
+        SetupStage();
+        UserProperty.SaveData(true);
     }
 
     /// <summary>
@@ -80,18 +104,31 @@ public static class GameHost
         return damage;
     }
 
+    /// <summary>
+    /// The beast's defence divides the amount; a beast out of stamina leaves its lane into the
+    /// escape queue.
+    /// </summary>
     public static void SendDamageToBeast(Beast beast, float amount, Vector3 hitPos)
     {
         if (beast.IsInvincible)
             return;
 
-        beast.Status.Stamina = Mathf.Max(0f, beast.Status.Stamina - amount);
+        beast.Status.Stamina = Mathf.Max(0f, beast.Status.Stamina - amount / beast.Status.Defense);
+        if (beast.Status.Stamina > 0f)
+            return;
+
+        beast.StandBy();
+        UserProperty.BeastEscQueue.Enqueue(beast.Data);
+        escIcons.Add(beast.Data, Bind.Lobby.LaneESCPool.Pop(beast.Data.ID));
+        if (UserProperty.BeastEscQueue.Count == 1)
+            Bind.Lobby.LaneESCAnimation.ESCAnim.Play("Show");
     }
 
     /// <summary>
-    /// A hit that dealt damage rolls gold, candy and meat, each at the beast's loot chance times the
-    /// wreck's drop chance times the shot's ratio; gold drops the wreck's DropGold times the beast's
-    /// loot ratio, candy and meat one each.
+    /// A hit that dealt damage pays the wreck's GoldPerDamage for it, out of the gold the wreck has
+    /// left, and rolls gold, candy and meat, each at the beast's loot chance times the wreck's drop
+    /// chance times the shot's ratio; gold drops the wreck's DropGold times the beast's loot ratio,
+    /// candy and meat one each.
     /// </summary>
     public static void RequestReward(RewardChance rewardChance, Beast beast, Wreck wreck, float damage, Vector3 hitPos)
     {
@@ -100,6 +137,9 @@ public static class GameHost
 
         BeastStatus beastStatus = beast.Status;
         WreckStatus wreckStatus = wreck.Status;
+        long gold = System.Math.Min(wreckStatus.RemainGold, (long)System.Math.Ceiling(damage * wreckStatus.GoldPerDamage));
+        wreckStatus.RemainGold -= gold;
+        UserProperty.Gold.Value += gold;
         float ratio = rewardChance.Ratio;
         if (UnityEngine.Random.value < beastStatus.GoldLootChance * wreckStatus.DropChanceGold * ratio)
             UserProperty.Gold.Value += wreckStatus.DropGold * beastStatus.GoldLootRate;
@@ -164,6 +204,25 @@ public static class GameHost
     {
         foreach (Beast beast in BattleBeastGenerator.GenerateBeasts)
             beast.StaminaGauge.value = beast.Status.StaminaRate;
+    }
+
+    /// <summary>
+    /// The escaped beasts regain stamina at their battle recovery per second; the first in the
+    /// queue, full again, goes back to its lane.
+    /// </summary>
+    private static void recoverEscapedBeasts()
+    {
+        Queue<BeastData> queue = UserProperty.BeastEscQueue;
+        foreach (BeastData data in queue)
+            data.Stamina = Mathf.Min(GameDB.GetBeastMaxStamina(data.ID), data.Stamina + GameDB.GetBeastBattleRecovery(data.ID) * Time.deltaTime);
+        if (queue.Count == 0 || queue.Peek().Stamina < GameDB.GetBeastMaxStamina(queue.Peek().ID))
+            return;
+
+        BeastData back = queue.Dequeue();
+        Bind.Lobby.LaneESCPool.Push(escIcons[back]);
+        escIcons.Remove(back);
+        if (queue.Count == 0)
+            Bind.Lobby.LaneESCAnimation.ESCAnim.Play("Hide");
     }
 
     private static WreckDamagedFXPool makeWreckDamagedFXPool(string name, FXDeactiveSelf fxPrefab)

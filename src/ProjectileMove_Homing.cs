@@ -44,7 +44,7 @@ public class ProjectileMove_Homing : ProjectileMove
             
             if (resInfo.OnJudge.ExecuteJudge(resInfo, attr) == true)
             {
-                StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
+                attr.Player.StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
                 didAttack = true;
                 break;
             }

@@ -39,7 +39,7 @@ public class ProjectileMove_HomingAndGroundHit : ProjectileMove
             
             if (resInfo.OnJudge.ExecuteJudge(resInfo, attr))
             {
-                StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
+                attr.Player.StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
                 didAttack = true;
                 break;
             }
@@ -48,7 +48,7 @@ public class ProjectileMove_HomingAndGroundHit : ProjectileMove
         }
         
         // Fires on both landing and hit, alongside any hit performance already started.
-        StartCoroutine(resInfo.OnPerform.ExtraExecutePerform(resInfo, attr));
+        attr.Player.StartCoroutine(resInfo.OnPerform.ExtraExecutePerform(resInfo, attr));
     }
 
     #endregion

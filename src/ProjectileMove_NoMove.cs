@@ -14,7 +14,7 @@ public class ProjectileMove_NoMove : ProjectileMove
         didAttack = false;
         if (resInfo.OnJudge.ExecuteJudge(resInfo, attr) == true)
         {
-            StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
+            attr.Player.StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
             didAttack = true;
         }
         

@@ -35,7 +35,7 @@ public class ProjectileMove_Parabolic : ProjectileMove
 
             if (resInfo.OnJudge.ExecuteJudge(resInfo, attr))
             {
-                StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
+                attr.Player.StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
                 didAttack = true;
                 break;
             }

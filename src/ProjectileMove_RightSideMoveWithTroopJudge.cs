@@ -52,7 +52,7 @@ public class ProjectileMove_RightSideMoveWithTroopJudge : ProjectileMove
             if (a_kProjectileJudge.ExecuteJudge(kProjectileResource, kProjectileAttr))
             {
                 didAttack = true;
-                StartCoroutine(a_kProjectilePerform.ExecutePerform(kProjectileResource, kProjectileAttr));
+                kProjectileAttr.Player.StartCoroutine(a_kProjectilePerform.ExecutePerform(kProjectileResource, kProjectileAttr));
                 break;
             }
             

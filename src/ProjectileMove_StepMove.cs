@@ -37,7 +37,7 @@ public class ProjectileMove_StepMove : ProjectileMove
             if (resInfo.OnJudge.ExecuteJudge(resInfo, attr) == true)
             {
                 didAttack = true;
-                StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
+                attr.Player.StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
             }
             else
             {

@@ -42,7 +42,7 @@ public class ProjectileMove_StraightLineAndRotation : ProjectileMove
             if (resInfo.OnJudge.ExecuteJudge(resInfo, attr) == true)
             {
                 didAttack = true;
-                StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
+                attr.Player.StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
                 break;
             }
 

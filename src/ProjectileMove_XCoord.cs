@@ -36,7 +36,7 @@ public class ProjectileMove_XCoord : ProjectileMove
             if (resInfo.OnJudge.ExecuteJudge(resInfo, attr) == true)
             {
                 didAttack = true;
-                StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
+                attr.Player.StartCoroutine(resInfo.OnPerform.ExecutePerform(resInfo, attr));
                 break;
             }
             

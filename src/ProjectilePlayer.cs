@@ -44,13 +44,14 @@ public class ProjectilePlayer : MonoBehaviour
     private void forceClear()
     {
         this.attr.OnActFinish = () => { };
+        this.resInfo.StopAllBehaviors();
         die();
     }
 
+    // The shot's move and performs run on this player, so going back to the pool stops them and
+    // leaves the other shots of its type flying.
     private void die()
     {
-        // Performs run on the res's shared behaviours, so those are stopped too.
-        this.resInfo.StopAllBehaviors();
         this.attr.OnProjectilePlayerDeath(this);
     }
 }

@@ -35,10 +35,6 @@ public class WorldPage : App.Page
         lobby.Ruler.Initialize();
         lobby.BeastCreator.Initialize();
         lobby.LaneESCPool.Initialize();
-        foreach (BeastData escaped in UserProperty.BeastEscQueue)
-        {
-            lobby.LaneESCPool.Pop(escaped.ID);
-        }
         lobby.LaneSlot0.Initialize(0);
         lobby.LaneSlot1.Initialize(1);
         lobby.LaneSlot2.Initialize(2);

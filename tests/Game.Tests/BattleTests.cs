@@ -24,6 +24,94 @@ public class BattleTests
         return GameHost.Bind.Battle.GetComponentsInChildren<Wreck>().OrderBy(w => w.transform.position.x).ToArray();
     }
 
+    private static void clearAllWrecks()
+    {
+        foreach (Wreck wreck in wrecks())
+            GameHost.SendDamageToWreck(wreck, Vector3.zero, 1e6f, -1, true);
+        Engine.Step();
+    }
+
+    [Fact]
+    public void LaneBeastsComeOnSmashTheWrecksForGoldAndTheStageMovesOn()
+    {
+        startWorldAt(1);
+        UserProperty.BeastSlots[1] = UserProperty.AddBeast(BEAST_ID);
+        GameHost.SetupStage();
+        Beast front = GameHost.BattleBeastGenerator.GenerateBeasts[0];
+        Beast back = GameHost.BattleBeastGenerator.GenerateBeasts[1];
+        Engine.Step();
+        Wreck first = wrecks()[0];
+        Assert.False(front.PlayStatus.IsStandBy);
+        Assert.True(back.PlayStatus.IsStandBy);
+        Assert.Null(GameHost.BattleBeastGenerator.Finder.FindBeastsInRange(-5f, -1f));
+
+        Engine.Advance(8f);
+        Assert.Equal(first.transform.position.x - front.PlayStatus.AttackRange, front.transform.position.x, 0);
+        Assert.False(back.PlayStatus.IsStandBy);
+        Engine.Advance(12f);
+        Assert.Equal(ePawnState.Battle_Death, first.CurrentState);
+        Assert.Equal(0, first.Status.RemainGold);
+
+        // Every wreck's whole gold is paid by the time it falls: 7000 on the first stage.
+        Engine.Advance(80f);
+        Assert.Equal(2, UserProperty.CurrentStage.Value);
+        Assert.Equal(1, UserProperty.MaxClearStage.Value);
+        Assert.True(UserProperty.Gold.Value >= 7000);
+        Assert.True(first == null);
+        Assert.Null(Engine.LastException);
+        TestGame.StartWorld(false);
+        Assert.Equal(2, UserProperty.CurrentStage.Value);
+    }
+
+    [Fact]
+    public void AClearedStageMovesOnByOneAndATimeAttackReachingItsEndFinishes()
+    {
+        SubScene_Battle battle = startWorldAt(600, 700);
+        clearAllWrecks();
+        Assert.Equal(601, UserProperty.CurrentStage.Value);
+        Assert.Equal(700, UserProperty.MaxClearStage.Value);
+        Assert.True(battle.TimeAttack.IsRecording);
+        Assert.Equal(3, wrecks().Length);
+
+        UserProperty.CurrentStage.Value = 1199;
+        clearAllWrecks();
+        Assert.Equal(1200, UserProperty.CurrentStage.Value);
+        Assert.Equal(1199, UserProperty.MaxClearStage.Value);
+        Assert.False(battle.TimeAttack.IsRecording);
+        Assert.StartsWith("Stages 601 to 1200 cleared in", App.Instance.UI.Splash.text);
+    }
+
+    [Fact]
+    public void ABeastOutOfStaminaWaitsInTheEscapeQueueUntilItHasRecovered()
+    {
+        startWorldAt(1);
+        SubScene_Lobby lobby = GameHost.Bind.Lobby;
+        Beast beast = GameHost.BattleBeastGenerator.GenerateBeasts[0];
+        Wreck boss = wrecks().Single(w => w.AreYouBoss);
+        boss.Status.Power = 60f;
+
+        // The missile is launched from above the boss and comes down on the beast.
+        boss.gameObject.SendMessage("FireMissile");
+        Engine.Advance(5f);
+        Assert.Equal(50f, beast.Status.Stamina);
+
+        boss.gameObject.SendMessage("FireMainArmament1");
+        Engine.Advance(3f);
+        Assert.Same(beast.Data, UserProperty.BeastEscQueue.Single());
+        Assert.True(beast.PlayStatus.IsStandBy);
+        Assert.Null(GameHost.BattleBeastGenerator.Finder.FindClosestBeast(float.MinValue, float.MaxValue));
+        Assert.Equal("Show", lobby.LaneESCAnimation.ESCAnim.State);
+        Assert.Single(lobby.LaneESCPool.GetComponentsInChildren<UILaneESCElement>());
+
+        // Battle recovery is a tenth of its stamina a second.
+        Engine.Advance(10.5f);
+        Assert.Empty(UserProperty.BeastEscQueue);
+        Assert.Equal(1f, beast.StaminaGauge.value);
+        Assert.Equal("Hide", lobby.LaneESCAnimation.ESCAnim.State);
+        Assert.Empty(lobby.LaneESCPool.GetComponentsInChildren<UILaneESCElement>());
+        Assert.False(beast.PlayStatus.IsStandBy);
+    }
+
     [Fact]
     public void StageSelectorShowsFromStage600AndItsJumpsSetTheStageUpAgain()
     {
@@ -143,7 +231,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void InvincibilityHoldsForEveryBeastAndLaterOnesUntilLifted()
+    public void InvincibilityHoldsForEveryBeastAndLaterOnesUntilLiftedAndDefenceDividesDamage()
     {
         startWorldAt(1);
         Beast beast = GameHost.BattleBeastGenerator.GenerateBeasts[0];
@@ -167,10 +255,14 @@ public class BattleTests
         GameHost.SendDamageToBeast(lifted, 10f, Vector3.zero);
         Assert.Equal(stamina - 10f, lifted.Status.Stamina);
         Assert.Equal(lifted.Status.StaminaRate, lifted.StaminaGauge.value);
+
+        UserProperty.EquipLevel[eStat.Def].Value = 4;
+        GameHost.SendDamageToBeast(lifted, 12f, Vector3.zero);
+        Assert.Equal(stamina - 20f, lifted.Status.Stamina, 3);
     }
 
     [Fact]
-    public void BossAnimationEventFiresAtTheClosestBeast()
+    public void BossAnimationEventFiresAtTheClosestBeastAndOverlappingShotsBothLand()
     {
         startWorldAt(1);
         Wreck boss = wrecks().Single(w => w.AreYouBoss);
@@ -178,10 +270,14 @@ public class BattleTests
         float stamina = beast.Status.Stamina;
 
         boss.gameObject.SendMessage("FireMainArmament1");
-        Assert.Single(boss.transform.parent.GetComponentsInChildren<ProjectilePlayer>());
+        Transform pool = boss.transform.parent.Find("BossShotPool");
+        Assert.Single(pool.GetComponentsInChildren<ProjectilePlayer>());
+        Engine.Advance(0.2f);
+        boss.gameObject.SendMessage("FireMainArmament1");
         Engine.Advance(5f);
 
-        Assert.Equal(stamina - boss.Status.Power, beast.Status.Stamina);
+        Assert.Equal(stamina - 2 * boss.Status.Power, beast.Status.Stamina);
+        Assert.Empty(pool.GetComponentsInChildren<ProjectilePlayer>());
     }
 
     [Fact]
@@ -236,13 +332,21 @@ public class BattleTests
         long meat = UserProperty.Meat.Value;
 
         GameHost.RequestReward(new RewardChance(), beast, wreck, 0f, Vector3.zero);
-        GameHost.RequestReward(new RewardChance { Ratio = 0f }, beast, wreck, 5f, Vector3.zero);
         Assert.Equal(gold, UserProperty.Gold.Value);
 
-        GameHost.RequestReward(new RewardChance(), beast, wreck, 5f, Vector3.zero);
-        Assert.Equal(gold + wreck.Status.DropGold * beast.Status.GoldLootRate, UserProperty.Gold.Value, 3);
+        // With no drop a hit still pays its damage's worth of the wreck's gold: 1000 for 100 HP.
+        GameHost.RequestReward(new RewardChance { Ratio = 0f }, beast, wreck, 5f, Vector3.zero);
+        Assert.Equal(gold + 50, UserProperty.Gold.Value);
+        Assert.Equal(candy, UserProperty.Candy.Value);
+
+        GameHost.RequestReward(new RewardChance(), beast, wreck, 0.01f, Vector3.zero);
+        Assert.Equal(gold + 51 + wreck.Status.DropGold * beast.Status.GoldLootRate, UserProperty.Gold.Value, 3);
         Assert.Equal(candy + 1, UserProperty.Candy.Value);
         Assert.Equal(meat + 1, UserProperty.Meat.Value);
+
+        GameHost.RequestReward(new RewardChance { Ratio = 0f }, beast, wreck, 1000f, Vector3.zero);
+        Assert.Equal(gold + 1000 + wreck.Status.DropGold * beast.Status.GoldLootRate, UserProperty.Gold.Value, 3);
+        Assert.Equal(0, wreck.Status.RemainGold);
     }
 
     [Fact]

@@ -254,6 +254,7 @@ public class LobbyTests
     {
         TestGame.StartWorld();
         BeastData escaped = UserProperty.AddBeast(1000020);
+        escaped.Stamina = 0f;
         UserProperty.BeastEscQueue.Enqueue(escaped);
         UserProperty.BeastSlots[1] = escaped;
         UserProperty.SaveData(true);

@@ -17,7 +17,11 @@ public class ProjectileTests
         UserProperty.BeastSlots[0] = UserProperty.AddBeast(BEAST_ID);
         UserProperty.SaveData(true);
         TestGame.StartWorld(false);
-        return GameHost.BattleBeastGenerator.GenerateBeasts[0];
+        // The shots here are fired by hand: the beast keeps its place and the stage stays.
+        Beast beast = GameHost.BattleBeastGenerator.GenerateBeasts[0];
+        beast.enabled = false;
+        GameHost.StageChanger.enabled = false;
+        return beast;
     }
 
     private static Wreck[] wrecks()
