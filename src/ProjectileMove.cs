@@ -25,7 +25,7 @@ public abstract class ProjectileMove : MonoBehaviour
     #region MonoBehaviour Functions
 
     /// <summary>
-    /// Disabling or destroying the mover stops the flight and any started performance.
+    /// Disabling or destroying the mover stops whatever it started itself.
     /// </summary>
     private void OnDisable()
     {
