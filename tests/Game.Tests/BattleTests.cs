@@ -78,6 +78,8 @@ public class BattleTests
         Assert.Equal(1200, UserProperty.CurrentStage.Value);
         Assert.Equal(1199, UserProperty.MaxClearStage.Value);
         Assert.False(battle.TimeAttack.IsRecording);
+        // The record shows once the start's splash has had its turn.
+        Engine.Advance(2.1f);
         Assert.StartsWith("Stages 601 to 1200 cleared in", App.Instance.UI.Splash.text);
     }
 
