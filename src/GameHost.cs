@@ -16,6 +16,8 @@ public static class GameHost
     public static ProjectileResFactory ProjectileResFactory;
 
     private const float FX_LIFETIME = 1f;
+    // The last time attack ends here; clearing it plays the ending.
+    private const long LAST_STAGE = 2000;
 
     public static BattleBeastGenerator BattleBeastGenerator = new BattleBeastGenerator();
     public static BattleWreckGenerator BattleWreckGenerator = new BattleWreckGenerator();
@@ -63,6 +65,8 @@ public static class GameHost
             pool.ForcePushWholeProjectile();
         SetupStage();
         UserProperty.SaveData(true);
+        if (next - 1 == LAST_STAGE)
+            App.Instance.PlayEnding();
     }
 
     /// <summary>

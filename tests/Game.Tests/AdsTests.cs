@@ -115,33 +115,4 @@ public class AdsTests : IDisposable
         Engine.Advance(5f);
         Assert.True(loaded);
     }
-
-    [Fact]
-    public void EndingPlaysItsCutsAndReturnsToTheWorld()
-    {
-        app = TestGame.StartWorld();
-        Console.SetOut(output);
-        Scene_World world = GameHost.Bind;
-
-        app.PlayEnding();
-        Engine.Advance(40f);
-        EndingCut04 switchCut = UnityEngine.Object.FindObjectOfType<EndingCut04>();
-        Assert.True(switchCut.BeastCreator.enabled);
-        Engine.Click(switchCut.BeastCreator.gameObject, Vector2.zero);
-
-        Engine.Advance(12f);
-        Assert.Equal(0, UserProperty.ClearAllStage);
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Assert.Equal(1, UserProperty.ClearAllStage);
-
-        Engine.Advance(4f);
-        Assert.True(UnityEngine.Object.FindObjectOfType<Ending>() == null);
-        Assert.Same(world, UnityEngine.Object.FindObjectOfType<Scene_World>());
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<Scene_World>());
-        Assert.True(world.Battle.StageSelector.m_kRootForwardObject.activeSelf);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.Equal("01_BossDead BGM_02 02_SwitchOff 03_SwitchBeep 04_SwitchMove 05_SwitchCharging 06_SwitchChargingFinish 07_SwitchClick 08_RobotPunch BGM_05",
-            string.Join(" ", lines("sound: Ending_")).Replace("sound: Ending_", ""));
-    }
 }

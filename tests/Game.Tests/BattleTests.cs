@@ -383,4 +383,40 @@ public class BattleTests
         var left = GameHost.BattleTroopGenerator.FindTroopsInRange(float.MinValue, float.MaxValue);
         Assert.True(left.Count > 0 && left.All(t => !t.IsGroundRole));
     }
+
+    [Fact]
+    public void ClearingTheLastStagePlaysTheEndingOverTheWorldAndReturnsToIt()
+    {
+        SubScene_Battle battle = startWorldAt(2000, 1999);
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        System.Console.SetOut(output);
+        try
+        {
+            clearAllWrecks();
+            Assert.Equal(0f, Time.timeScale);
+            Engine.Advance(40f);
+            EndingCut04 switchCut = Object.FindObjectOfType<EndingCut04>();
+            Assert.True(switchCut.BeastCreator.enabled);
+            Engine.Click(switchCut.BeastCreator.gameObject, Vector2.zero);
+
+            Engine.Advance(12f);
+            Assert.Equal(0, UserProperty.ClearAllStage);
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            Assert.Equal(1, UserProperty.ClearAllStage);
+            Engine.Advance(4f);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+
+        Assert.True(Object.FindObjectOfType<Ending>() == null);
+        Assert.Same(battle, Object.FindObjectsOfType<Scene_World>().Single().Battle);
+        Assert.True(battle.StageSelector.m_kRootForwardObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal("01_BossDead BGM_02 02_SwitchOff 03_SwitchBeep 04_SwitchMove 05_SwitchCharging 06_SwitchChargingFinish 07_SwitchClick 08_RobotPunch BGM_05",
+            string.Join(" ", output.ToString().Split('\n').Where(l => l.StartsWith("sound: Ending_"))).Replace("sound: Ending_", ""));
+    }
 }
