@@ -64,7 +64,9 @@ public class App : MonoBehaviour
         this.IsAgreedKR = !korean || PhoneInfo.IsKRAgreementAccepted;
         this.AgreementEU.gameObject.SetActive(!this.IsAgreedEU);
         this.AgreementKR.gameObject.SetActive(!this.IsAgreedKR);
-        // The scene's layout: the Korean agree button is faded while it cannot be pressed.
+        // The scene's layout: the lobby camera is sized to the lobby's world, and the Korean agree
+        // button is faded while it cannot be pressed.
+        this.LobbyCamera.orthographicSize = 15f;
         this.AgreementKR.OkayColor = Color.white;
         this.AgreementKR.DisableColor = new Color(1f, 1f, 1f, 0.5f);
         new TitlePage_Mobile(this);

@@ -7,7 +7,7 @@ public class SubScene_Lobby : MonoBehaviour
 {
     // The fence in world units: x..y horizontally, z..w vertically; the floor the lobby camera
     // shows between the machines' row and the lane slots' row.
-    public Vector4 LobbyFence = new Vector4(-2.8f, 2.8f, -3.5f, 3.5f);
+    public Vector4 LobbyFence = new Vector4(-8.4f, 8.4f, -10.5f, 10.5f);
     public float BeastRenderLimitY = 14f;
 
     public LobbyRuler Ruler;
@@ -43,11 +43,11 @@ public class SubScene_Lobby : MonoBehaviour
     // the three lane slots in a row along its top.
     void Awake()
     {
-        BeastTrash.transform.position = new Vector2(-2.25f, -4f);
-        MutantMachine.transform.position = new Vector2(2.25f, -4f);
-        LaneSlot0.transform.position = new Vector2(-1.5f, 4f);
-        LaneSlot1.transform.position = new Vector2(0f, 4f);
-        LaneSlot2.transform.position = new Vector2(1.5f, 4f);
+        BeastTrash.transform.position = new Vector2(-6.75f, -12f);
+        MutantMachine.transform.position = new Vector2(6.75f, -12f);
+        LaneSlot0.transform.position = new Vector2(-4.5f, 12f);
+        LaneSlot1.transform.position = new Vector2(0f, 12f);
+        LaneSlot2.transform.position = new Vector2(4.5f, 12f);
     }
 
     public Vector2 GetRandomPosInsideFence(float margin)
