@@ -285,10 +285,16 @@ public class LobbyTests
         Assert.Equal(ePawnState.Lobby_Idle, first.CurrentState);
         Assert.InRange(first.transform.position.y, Lobby.LobbyFence.z, Lobby.LobbyFence.w);
 
+        // Saved standing beside the creator, whose set-up pushes it out of its circle.
+        first.SelfData.SetGrid(1, Mathf.RoundToInt(Lobby.LobbyFence.z) + 1);
+        UserProperty.SaveData(true);
         TestGame.StartWorld(freshSave: false);
         Assert.Equal(1000020, UserProperty.BeastSlots[1].ID);
         Assert.True(Lobby.LaneSlot1.Icon.gameObject.activeSelf);
-        Assert.Equal(1000010, spirits().Single(s => s.gameObject.activeSelf).SelfData.ID);
+        BeastSpirit back = spirits().Single(s => s.gameObject.activeSelf);
+        Assert.Equal(1000010, back.SelfData.ID);
+        Assert.InRange(screen(back).x, 0f, 1080f);
+        Assert.InRange(screen(back).y, 0f, 1920f);
     }
 
     [Fact]
@@ -335,7 +341,7 @@ public class LobbyTests
             Engine.Step();
         }
 
-        // Too short, or moved past the threshold (115 px is 0.6 world units): no lock.
+        // Too short, or moved past the threshold (115 px is 1.8 world units): no lock.
         press(0.5f, 0f);
         press(1.2f, 115f);
         Assert.False(beast.SelfData.IsLock);
