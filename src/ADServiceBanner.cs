@@ -41,8 +41,8 @@ public class ADServiceBanner : ADServiceFormat
             if (this.result == LoadResult.FAIL)
             {
                 yield return new WaitForSecondsRealtime(RETRY_WAIT_TIME);
-                // Nothing here resets result to UNKNOWN, so after a failure the loop waits 5
-                // seconds between requests.
+                // Back to UNKNOWN, so the new request gets its own timeout.
+                this.result = LoadResult.UNKNOWN;
                 this.RequestBanner();
             }
         }

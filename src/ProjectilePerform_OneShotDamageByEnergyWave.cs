@@ -109,7 +109,7 @@ public class ProjectilePerform_OneShotDamageByEnergyWave : ProjectilePerform
 
             // 치명타
             float a_fCriticalRatio = -1;
-            if ( a_kProjectileOwnerBeast.hasCriticalChance == true )
+            if ( null != a_kProjectileOwnerBeast && a_kProjectileOwnerBeast.hasCriticalChance == true )
             {
                 a_fCriticalRatio = kProjectileAttr.CriRatio;
             }

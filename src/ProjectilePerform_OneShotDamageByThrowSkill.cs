@@ -39,7 +39,7 @@ public class ProjectilePerform_OneShotDamageByThrowSkill : ProjectilePerform
             // 치명타
             Beast attackerBeast = attr.Owner.GetComponent<Beast>( );
             float a_fCriticalRatio = -1;
-            if ( attackerBeast.hasCriticalChance == true )
+            if ( null != attackerBeast && attackerBeast.hasCriticalChance == true )
             {
                 a_fCriticalRatio = attr.CriRatio;
             }

@@ -36,11 +36,11 @@ public class PropertyIO {
 
             return gold;
         }
-        // Assigning overwrites only FREE_GAME, so setting Value to 100 while other sources hold 30
-        // leaves a total of 130; listeners get the net change.
+        // Assigning moves only FREE_GAME, by the difference, so setting Value to 100 while other
+        // sources hold 30 leaves a total of 100; listeners get the net change.
         set {
             long orgValue = Value;
-            Property[ePropertyCode.FREE_GAME].Value = value;
+            Property[ePropertyCode.FREE_GAME].Value += value - orgValue;
             onChangeMIC.Say(Value - orgValue);
         }
     }
@@ -54,6 +54,7 @@ public class PropertyIO {
             return false;
 
         if (Value >= _value) {
+            long spent = _value;
             for (int i = 0; i < keyList.Count; i++) {
                 ePropertyCode key = keyList[i];
 
@@ -76,8 +77,8 @@ public class PropertyIO {
                     break;
             }
 
-            // The remainder is always zero here, because the total was checked first.
-            onChangeMIC.Say(_value);
+            // Listeners get the amount spent, as a negative change.
+            onChangeMIC.Say(-spent);
             return true;
         }
 

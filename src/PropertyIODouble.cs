@@ -36,11 +36,11 @@ public class PropertyIODouble {
 
             return gold;
         }
-        // Only FREE_GAME is replaced; the other sources stay the same, and listeners receive total
-        // after minus total before.
+        // Only FREE_GAME moves, by the difference, so the total becomes the value; the other
+        // sources stay the same, and listeners receive total after minus total before.
         set {
             double orgValue = Value;
-            Property[ePropertyCode.FREE_GAME].Value = value;
+            Property[ePropertyCode.FREE_GAME].Value += value - orgValue;
             onChangeMIC.Say(Value - orgValue);
         }
     }
@@ -52,6 +52,7 @@ public class PropertyIODouble {
         // Floating-point sums can fall a little short of an amount that looks equal, so a
         // near-exact spend can fail.
         if (Value >= _value) {
+            double spent = _value;
             for (int i = 0; i < keyList.Count; i++) {
                 ePropertyCode key = keyList[i];
 
@@ -74,8 +75,8 @@ public class PropertyIODouble {
                     break;
             }
 
-            // The remainder is normally zero, though rounding can leave a tiny residue.
-            onChangeMIC.Say(_value);
+            // Listeners get the amount spent, as a negative change.
+            onChangeMIC.Say(-spent);
             return true;
         }
 

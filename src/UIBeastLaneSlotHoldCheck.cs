@@ -14,6 +14,8 @@ public class UIBeastLaneSlotHoldCheck : MonoBehaviour, IPointerEnterHandler, IPo
     public bool IsOverSlot { get; set; }
     public bool IsButtonHold { get; set; }
 
+    private Coroutine checkHold;
+
     /// <summary>
     /// Gauge stays hidden until a hold passes the start delay.
     /// </summary>
@@ -60,7 +62,8 @@ public class UIBeastLaneSlotHoldCheck : MonoBehaviour, IPointerEnterHandler, IPo
         if (!IsOverSlot)
             return;
 
-        StopCoroutine(CheckHold());
+        if (checkHold != null)
+            StopCoroutine(checkHold);
 
         OnPointerUp();
     }
@@ -82,8 +85,9 @@ public class UIBeastLaneSlotHoldCheck : MonoBehaviour, IPointerEnterHandler, IPo
     }
 
     public virtual void StartCheckHold() {
-        StopCoroutine(CheckHold());
-        StartCoroutine(CheckHold());
+        if (checkHold != null)
+            StopCoroutine(checkHold);
+        checkHold = StartCoroutine(CheckHold());
     }
 
     public virtual void OnHoldAction() {

@@ -147,6 +147,7 @@ public class UILevelCreateItem : UILevelItem
 public class UILevelCreateItemOverClock : UILevelCreateItem
 {
     private eLobbyStatus OverClock;
+    private System.IDisposable overClockEvent;
     private int overClockCost
     {
         get
@@ -181,7 +182,10 @@ public class UILevelCreateItemOverClock : UILevelCreateItem
                 UserProperty.OverClockRemainTime = GameHost.GameDB.WorkTimeOverClock.TotalSeconds;
                 GameHost.Bind.Lobby.BeastCreator.SetOverClockCreateTime();
 
-                Observable.FromMicroCoroutine(OverClockEvent).Subscribe();
+                // A new purchase restarts the running overclock rather than running a second one.
+                if (overClockEvent != null)
+                    overClockEvent.Dispose();
+                overClockEvent = Observable.FromMicroCoroutine(OverClockEvent).Subscribe();
             }
         });
     }

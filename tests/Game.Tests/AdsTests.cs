@@ -108,11 +108,12 @@ public class AdsTests : IDisposable
         Assert.Single(lines("ad: banner failed"));
         Engine.Advance(6.5f);
         Assert.Equal(2, lines("ad: banner failed").Length);
-        Engine.Advance(5f);
-        Assert.Equal(3, lines("ad: banner failed").Length);
+        // Each new request waits out its own timeout.
+        Engine.Advance(29f);
+        Assert.Equal(2, lines("ad: banner failed").Length);
 
         CloudTests.Offline(false);
-        Engine.Advance(5f);
+        Engine.Advance(6f);
         Assert.True(loaded);
     }
 }

@@ -16,14 +16,15 @@ public class PlayerStateTests
         candy.OnChange.Subscribe(changes.Add);
 
         candy.Property[ePropertyCode.PAID].Value = 50;
-        candy.Value = 30;
+        candy.Value += 30;
         candy.Value = 100;
 
-        Assert.Equal(new List<long> { 30, 70 }, changes);
-        Assert.Equal(150, candy.Value);
-        Assert.Equal(0.5f, candy.GetRatio(300));
+        Assert.Equal(new List<long> { 30, 20 }, changes);
+        Assert.Equal(100, candy.Value);
+        Assert.Equal(0.5f, candy.GetRatio(200));
 
-        Assert.True(candy.TakeOut(120));
+        Assert.True(candy.TakeOut(70));
+        Assert.Equal(-70, changes[2]);
         Assert.Equal(0, candy.Property[ePropertyCode.FREE_GAME].Value);
         Assert.Equal(30, candy.Property[ePropertyCode.PAID].Value);
     }
@@ -42,8 +43,11 @@ public class PlayerStateTests
         Assert.Equal(10.5, UserProperty.Gold.Value);
         Assert.Equal(10, UserProperty.Candy.Value);
 
+        double spent = 0;
+        UserProperty.Gold.OnChange.Subscribe(change => spent = change);
         Assert.True(UserProperty.Gold.TakeOut(10.5));
         Assert.Equal(0, UserProperty.Gold.Value);
+        Assert.Equal(-10.5, spent);
     }
 
     [Fact]

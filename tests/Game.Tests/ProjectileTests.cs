@@ -95,6 +95,12 @@ public class ProjectileTests
         thrown.LimitMagnitude = 0.1f;
         fire(pool(eProjectileType.ThrowSkill), Vector2.zero, thrown, 2f);
         Assert.Equal(141, wrecks()[1].Status.HP);
+
+        // An owner that is no beast still hits; only the reward is left out.
+        thrown = shot(wrecks()[0], Vector2.right, new Vector3(31, 0, 0));
+        thrown.LimitMagnitude = 0.1f;
+        fire(pool(eProjectileType.ThrowSkill), Vector2.zero, thrown, 2f);
+        Assert.Equal(132, wrecks()[1].Status.HP);
     }
 
     [Fact]
@@ -149,6 +155,8 @@ public class ProjectileTests
         Assert.True(probs()[0].IsDestroyed);
         Assert.False(probs()[1].IsDestroyed);
         Assert.True(UserProperty.Gold.Value > 0);
+        fire(pool(eProjectileType.EnergyWave), Vector2.zero, shot(wrecks()[1], Vector2.right, new Vector3(20, 0, 0)), 1.5f);
+        Assert.Equal(80, wrecks()[0].Status.HP);
 
         // Drop fire ignores the defence and loots nothing.
         beast = startBattle();
